@@ -67,7 +67,8 @@ namespace WELTADOR.Common
 
         private static string DefaultPath
         {
-            get { return Path.GetDirectoryName(typeof(Pathfinder).Assembly.Location); }
+            // CodeBase names the file itself, also where a host runs a shadow copy of it.
+            get { return Path.GetDirectoryName(new Uri(typeof(Pathfinder).Assembly.CodeBase).LocalPath); }
         }
 
         private static string ResolvePath(string setting)

@@ -3,15 +3,15 @@ using System.Reflection;
 using System.Reflection.Emit;
 using WELTADOR.Common.Logger;
 
-namespace WELTADOR.Taurus.DataProcurement.Implementation
+namespace DynamicDelegateGenerator
 {
+    public delegate object DynamicDelegate(params object[] parameters);
+
     /// <summary>
     /// Builds delegates that take a loose object array and call a method with typed arguments.
     /// </summary>
     public static class DynamicDelegateGenerator
     {
-        public delegate object DynamicDelegate(params object[] parameters);
-
         /// <summary>
         /// Erzeugt einen dynamischen Delegaten, durch Typumwandlung von einem verallgemeinerten Methodenaufruf auf konkrete typisierte Parameter
         /// </summary>

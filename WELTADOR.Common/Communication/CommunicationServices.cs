@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
@@ -47,6 +48,16 @@ namespace WELTADOR.Common.Communication
         private static readonly object channelLock = new object();
 
         /// <summary>
+        /// URL -> ObjRef der in diesem Prozess veröffentlichten Dienste
+        /// </summary>
+        private static readonly Dictionary<string, ObjRef> published = new Dictionary<string, ObjRef>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Namen der IPC-Server-Kanäle dieses Prozesses (unter Mono melden sie sich als unix://)
+        /// </summary>
+        private static readonly List<string> ipcNames = new List<string>();
+
+        /// <summary>
         /// Registriert einen Kanal. port ist bei IPC der Name des Kanals, sonst die Portnummer
         /// ("0": ein freier Port). Ein Server-Kanal nimmt auch Aufrufe entgegen, die Objekte
         /// per Referenz übergeben.
@@ -62,6 +73,8 @@ namespace WELTADOR.Common.Communication
                 {
                     channel = CreateChannel(transport, formatter, direction, port, timeout);
                     ChannelServices.RegisterChannel(channel, false);
+                    if (transport == Transport.IPC && direction != Direction.Client)
+                        ipcNames.Add(port);
                 }
                 result = ErrorCode.OK;
             }
@@ -85,6 +98,19 @@ namespace WELTADOR.Common.Communication
             try
             {
                 objRef = RemotingServices.Marshal((MarshalByRefObject)service, uri, type);
+                lock (channelLock)
+                {
+                    foreach (object data in objRef.ChannelInfo.ChannelData)
+                    {
+                        ChannelDataStore store = data as ChannelDataStore;
+                        if (store == null)
+                            continue;
+                        foreach (string channelUri in store.ChannelUris)
+                            published[channelUri.TrimEnd('/') + "/" + uri] = objRef;
+                    }
+                    foreach (string name in ipcNames)
+                        published["ipc://" + name + "/" + uri] = objRef;
+                }
                 result = ErrorCode.OK;
             }
             catch (Exception ex)
@@ -107,15 +133,20 @@ namespace WELTADOR.Common.Communication
             proxy = default(T);
             try
             {
+                ObjRef objRef;
                 lock (channelLock)
                 {
+                    published.TryGetValue(url, out objRef);
                     if (!HasSenderFor(url))
                     {
                         Direction direction = callbackPort == null ? Direction.Client : Direction.Bidirectional;
                         ChannelServices.RegisterChannel(CreateChannel(SchemeTransport(url, transport), formatter, direction, callbackPort ?? "0", timeout), false);
                     }
                 }
-                proxy = (T)Activator.GetObject(typeof(T), url);
+                // Ein Dienst dieses Prozesses wird über sein ObjRef (mit Typinformation)
+                // aufgelöst; so kann die Referenz unverändert an andere Prozesse weitergegeben
+                // werden.
+                proxy = objRef != null ? (T)RemotingServices.Unmarshal(objRef) : (T)Activator.GetObject(typeof(T), url);
                 result = proxy != null ? ErrorCode.OK : ErrorCode.Invalid;
             }
             catch (Exception ex)
