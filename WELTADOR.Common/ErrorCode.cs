@@ -144,6 +144,19 @@ namespace WELTADOR.Common
             return !(a == b);
         }
 
+        /// <summary>
+        /// Vergleich mit einer absoluten Nummer, z.B. "err == 0" für OK.
+        /// </summary>
+        public static bool operator ==(ErrorCode a, int b)
+        {
+            return !ReferenceEquals(a, null) && a.value == b;
+        }
+
+        public static bool operator !=(ErrorCode a, int b)
+        {
+            return !(a == b);
+        }
+
         public bool Equals(ErrorCode other)
         {
             return this == other;
