@@ -3,7 +3,6 @@ using WELTADOR.Common;
 using WELTADOR.Taurus.DataProcurementProvider.Interface;
 using WELTADOR.Taurus.DataSourceService.Interface;
 using WELTADOR.Taurus.DataStorage.Interface;
-using WELTADOR.Taurus.DealerInfo.Interface;
 using WELTADOR.Taurus.DirectoryService.Interface;
 using WELTADOR.Taurus.SecureConnectionInfo.Interface;
 using WELTADOR.Taurus.SystemInfo.Interface;
@@ -56,9 +55,6 @@ namespace Program.Tests
             {
                 ITaurusPlatform platform = program.Platform();
 
-                IDealerInfo dealer;
-                Assert.Equal(ErrorCode.OK, platform.GetDealerInfo(out dealer));
-                Assert.Null(dealer);
                 ISecureConnectionInfo secure;
                 Assert.Equal(ErrorCode.OK, platform.GetSecureConnectionInfo(out secure));
                 Assert.Null(secure);
