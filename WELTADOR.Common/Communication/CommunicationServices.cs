@@ -8,6 +8,7 @@ using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
+using System.Threading.Tasks;
 using WELTADOR.Common.Logger;
 
 namespace WELTADOR.Common.Communication
@@ -122,7 +123,8 @@ namespace WELTADOR.Common.Communication
         }
 
         /// <summary>
-        /// Verbindet zum Dienst unter url. Fehlt dem Prozess ein Kanal für das Schema der URL,
+        /// Verbindet zum Dienst unter url; OK nur, wenn er erreichbar ist. Fehlt dem Prozess ein
+        /// Kanal für das Schema der URL,
         /// wird einer angelegt; callbackPort (nur TCP/HTTP) lässt ihn zusätzlich auf diesem Port
         /// ("0": ein freier Port) Rückrufe annehmen.
         /// </summary>
@@ -147,7 +149,9 @@ namespace WELTADOR.Common.Communication
                 // aufgelöst; so kann die Referenz unverändert an andere Prozesse weitergegeben
                 // werden.
                 proxy = objRef != null ? (T)RemotingServices.Unmarshal(objRef) : (T)Activator.GetObject(typeof(T), url);
-                result = proxy != null ? ErrorCode.OK : ErrorCode.Invalid;
+                result = proxy != null && Reachable(proxy, timeout) ? ErrorCode.OK : ErrorCode.Invalid;
+                if (result != ErrorCode.OK)
+                    proxy = default(T);
             }
             catch (Exception ex)
             {
@@ -156,6 +160,24 @@ namespace WELTADOR.Common.Communication
             }
             LocalLogger.Leave(result, url);
             return result;
+        }
+
+        /// <summary>
+        /// Eine Verbindung gilt erst, wenn der Dienst antwortet: der Proxy fragt den Lease des
+        /// Dienstes ab (mit timeout, wenn einer angegeben ist).
+        /// </summary>
+        private static bool Reachable(object proxy, TimeSpan timeout)
+        {
+            MarshalByRefObject service = (MarshalByRefObject)proxy;
+            if (timeout <= TimeSpan.Zero)
+            {
+                service.GetLifetimeService();
+                return true;
+            }
+            Task probe = Task.Run(() => service.GetLifetimeService());
+            if (!probe.Wait(timeout))
+                return false;
+            return true;
         }
 
         public static ErrorCode CloseChannel(IChannel channel)
