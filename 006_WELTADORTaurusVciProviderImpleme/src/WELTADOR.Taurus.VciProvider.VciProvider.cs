@@ -327,7 +327,7 @@ namespace WELTADOR.Taurus.VciProvider.Implementation {
 						CommunicationServices.Formatter.Net,
 						null,
 						TimeSpan.Zero,
-						ref remoteproxy) == ErrorCode.OK && null != remoteproxy) {
+						out remoteproxy) == ErrorCode.OK && null != remoteproxy) {
 						VehicleAccessState state = remoteproxy.State;
 						// Each proxy is wrapped in a local object with infinite lifetime, so the
 						// reference held by the caller keeps the remote connection in use.

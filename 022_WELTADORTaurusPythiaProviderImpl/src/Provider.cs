@@ -5,6 +5,7 @@ using WELTADOR.Common.Logger;
 using WELTADOR.Taurus.DataProcurement.Support;
 using WELTADOR.Taurus.DataProcurementCache.Interface;
 using WELTADOR.Taurus.DataProcurementProvider.Interface;
+using WELTADOR.Taurus.DirectoryService.Interface;
 using WELTADOR.Taurus.DirectoryServiceProvider.Interface;
 
 namespace WELTADOR.Taurus.PythiaProvider.Implementation

@@ -22,6 +22,8 @@ namespace Program.Tests
         [Fact]
         public void StartsServesTheSimulatedDeviceAndEndsOnEnter()
         {
+            // The VCI provider's directory, without which the vehicle list reports Invalid.
+            using (new StandInProcess(null, "TDSServer"))
             using (DataProcurementProcess program = new DataProcurementProcess())
             {
                 ITaurusPlatform platform = program.Platform();
