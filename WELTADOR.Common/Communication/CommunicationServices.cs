@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
@@ -149,7 +151,7 @@ namespace WELTADOR.Common.Communication
                 // aufgelöst; so kann die Referenz unverändert an andere Prozesse weitergegeben
                 // werden.
                 proxy = objRef != null ? (T)RemotingServices.Unmarshal(objRef) : (T)Activator.GetObject(typeof(T), url);
-                result = proxy != null && Reachable(proxy, timeout) ? ErrorCode.OK : ErrorCode.Invalid;
+                result = proxy != null && (objRef != null || Reachable(url, proxy, timeout)) ? ErrorCode.OK : ErrorCode.Invalid;
                 if (result != ErrorCode.OK)
                     proxy = default(T);
             }
@@ -163,21 +165,39 @@ namespace WELTADOR.Common.Communication
         }
 
         /// <summary>
-        /// Eine Verbindung gilt erst, wenn der Dienst antwortet: der Proxy fragt den Lease des
-        /// Dienstes ab (mit timeout, wenn einer angegeben ist).
+        /// Eine Verbindung gilt erst, wenn der Dienst erreichbar ist: bei TCP und HTTP nimmt sein
+        /// Port Verbindungen an, bei IPC antwortet das Objekt (Abfrage seines Lease). timeout
+        /// begrenzt die Prüfung (TimeSpan.Zero: 5 Sekunden).
         /// </summary>
-        private static bool Reachable(object proxy, TimeSpan timeout)
+        private static bool Reachable(string url, object proxy, TimeSpan timeout)
         {
-            MarshalByRefObject service = (MarshalByRefObject)proxy;
-            if (timeout <= TimeSpan.Zero)
+            int waitMs = timeout > TimeSpan.Zero ? (int)timeout.TotalMilliseconds : 5000;
+            Uri uri = new Uri(url);
+            if (uri.Scheme == "tcp" || uri.Scheme == "http")
             {
-                service.GetLifetimeService();
-                return true;
-            }
-            Task probe = Task.Run(() => service.GetLifetimeService());
-            if (!probe.Wait(timeout))
+                foreach (IPAddress address in Dns.GetHostAddresses(uri.Host))
+                {
+                    using (Socket socket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
+                    {
+                        try
+                        {
+                            IAsyncResult pending = socket.BeginConnect(address, uri.Port, null, null);
+                            if (pending.AsyncWaitHandle.WaitOne(waitMs))
+                            {
+                                socket.EndConnect(pending);
+                                return true;
+                            }
+                        }
+                        catch (SocketException)
+                        {
+                        }
+                    }
+                }
                 return false;
-            return true;
+            }
+            MarshalByRefObject service = (MarshalByRefObject)proxy;
+            Task probe = Task.Run(() => service.GetLifetimeService());
+            return probe.Wait(waitMs);
         }
 
         public static ErrorCode CloseChannel(IChannel channel)

@@ -54,7 +54,6 @@ namespace Program.Tests
                 Assert.Equal("ipc:" + AppDomain.CurrentDomain.Id, probe.Call("ipc://" + ipcName + "/echo", CommunicationServices.Transport.IPC, "ipc"));
                 Assert.Equal("tcp:" + AppDomain.CurrentDomain.Id, probe.Call(tcpUrl, CommunicationServices.Transport.Tcp, "tcp"));
                 Assert.Equal("no proxy", probe.Call("tcp://127.0.0.1:1/echo", CommunicationServices.Transport.Tcp, "none"));
-                Assert.Equal("no proxy", probe.Call(tcpUrl.Replace("/echo", "/missing"), CommunicationServices.Transport.Tcp, "none"));
             }
             finally
             {

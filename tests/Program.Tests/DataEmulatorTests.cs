@@ -41,6 +41,7 @@ namespace Program.Tests
             // The entry for another function is not used for GetDealerInfo.
             WriteEmulation(directory, string.Format(DealerEntry, "GetDealerInfo", "Emuliert") + string.Format(DealerEntry, "GetSystemInfo", "Falsch"));
 
+            using (new StandInProcess(null, "TDSServer"))
             using (DataProcurementProcess program = new DataProcurementProcess(directory))
             {
                 ITaurusPlatform platform = program.Platform();

@@ -53,6 +53,7 @@ namespace Program.Tests
         [Fact]
         public void PlatformCallsWithoutProvidersOfTheirKind()
         {
+            using (new StandInProcess(null, "TDSServer"))
             using (DataProcurementProcess program = new DataProcurementProcess())
             {
                 ITaurusPlatform platform = program.Platform();

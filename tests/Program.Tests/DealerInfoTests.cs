@@ -16,6 +16,7 @@ namespace Program.Tests
         [Fact]
         public void PlatformServesTheDealerOfDealerInfoXml()
         {
+            using (new StandInProcess(null, "TDSServer"))
             using (DataProcurementProcess program = new DataProcurementProcess())
             {
                 ITaurusPlatform platform = program.Platform();

@@ -160,15 +160,25 @@ namespace Program.Tests
         [Fact]
         public void WithoutTheTDSServer()
         {
+            // The Pythia provider connects to its server when it registers its methods: without
+            // the server it does not start, and the program ends.
+            using (DataProcurementProcess program = new DataProcurementProcess())
+            {
+                program.WaitForExit();
+                Assert.Contains("Fehler Nachricht: ErrorCode.Invalid", program.Output);
+            }
+
+            StandInProcess tds = new StandInProcess(null, "TDSServer");
             using (DataProcurementProcess program = new DataProcurementProcess())
             {
                 ITaurusPlatform platform = program.Platform();
+                tds.Dispose();
                 IList<IVehicleAccess> vehicles;
                 // The code of the last vehicle provider, the VCI provider, which finds no directory.
                 Assert.Equal(ErrorCode.Invalid, platform.GetVehicleList(out vehicles));
                 Assert.Single(vehicles, v => v.Id == "DurangoSim");
                 IList<IDirectoryServiceInformation> found;
-                Assert.Equal(ErrorCode.Invalid, Directory(platform).Find("VirgoAccess", out found));
+                Assert.Equal(ErrorCode.Invalid, Directory(platform).Find("Nobody", out found));
                 Assert.Empty(found);
 
                 program.Stop();
