@@ -23,14 +23,17 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
             {
                 if (singleton == null)
                 {
-                    ErrorCode err = CommunicationServices.ConnectToService<IVehicleConnection>("http://localhost:20100/VehicleSupplier",
+                    ErrorCode err = CommunicationServices.ConnectToService<IVehicleConnection>("tcp://localhost:20100/VehicleSupplier",
                         CommunicationServices.Transport.tcp, CommunicationServices.Formatter.bin,
-                        "0", TimeSpan.Zero, ref singleton);
+                        "0", TimeSpan.Zero, out singleton);
 
                     if (err != ErrorCode.OK)
                     {
                         throw new RemotingException("Connection failed");
                     }
+                    // A remoting proxy connects only on its first call, so that call shows whether the
+                    // supplier is reachable.
+                    singleton.GetVehicleConnections();
                 }
             }
             catch (RemotingException e)

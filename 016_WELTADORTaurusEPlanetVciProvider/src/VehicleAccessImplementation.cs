@@ -101,6 +101,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
             session.Value = sessionInfo;
             state.Value = VehicleAccessState.ready;
             handle.Value = 0;
+            err = ErrorCode.OK;
 
             LocalLogger.Leave(err, @"PassThruDeviceProvider\VehicleAccessImplementation.cs");
             return err;
@@ -294,7 +295,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         {
             get
             {
-                return (IVehicleAccessConnectionInfo)this.connection;
+                return this.connection.Value;
             }
             set
             {
@@ -309,7 +310,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         {
             get
             {
-                return (IVehicleAccessSessionInfo)this.session;
+                return this.session.Value;
             }
             set
             {
