@@ -23,9 +23,9 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
             {
                 if (singleton == null)
                 {
-                    ErrorCode err = CommunicationServices.ConnectToService<IVehicleConnection>("http://localhost:20100/VehicleSupplier",
+                    ErrorCode err = CommunicationServices.ConnectToService<IVehicleConnection>("tcp://localhost:20100/VehicleSupplier",
                         CommunicationServices.Transport.tcp, CommunicationServices.Formatter.bin,
-                        "0", TimeSpan.Zero, ref singleton);
+                        "0", TimeSpan.Zero, out singleton);
 
                     if (err != ErrorCode.OK)
                     {
