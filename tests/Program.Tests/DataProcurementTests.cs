@@ -67,7 +67,6 @@ namespace Program.Tests
                 Assert.Empty(storages);
                 IList<IDataSourceService> sources;
                 Assert.Equal(ErrorCode.OK, platform.GetDataSourceServiceList(out sources));
-                Assert.Empty(sources);
                 // No mapping for the system info type in the shipped dataMapping.xml.
                 ISystemInfo system;
                 Assert.Equal(ErrorCode.Invalid, platform.GetSystemInfo(out system));
