@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WELTADOR.Common;
 using WELTADOR.Common.Logger;
 using WELTADOR.Fasttrack.Interface;
 using WELTADOR.Taurus.ActivityNotifierInterface;

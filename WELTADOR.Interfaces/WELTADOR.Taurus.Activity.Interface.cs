@@ -1,0 +1,14 @@
+namespace WELTADOR.Taurus.Activity.Interface
+{
+    #region Interfaces
+
+    /// <summary>
+    /// Eine Aktivität, wie der Aktivitätsdienst sie führt. 011 bindet den Namensraum ein, ruft
+    /// aber keines seiner Mitglieder.
+    /// </summary>
+    public interface IActivity
+    {
+    }
+
+    #endregion
+}
