@@ -13,6 +13,12 @@ namespace IXVIVAN.Taurus.IspiAgentService.Interface
     [DesignerCategoryAttribute("code")]
     [XmlTypeAttribute(Namespace="http://www.ixvivan.com/ibase/beans/wsm")]
     public class ConnectionType : Bean {
+        // Verbindungstypen eines Fahrzeugzugangs (ConnectionTypeEx.type); 0 ist kein bekannter Typ.
+        public const short Ethernet = 1;
+        public const short RS232 = 2;
+        public const short USB = 3;
+        public const short Radio = 4;
+        public const short Simulation = 5;
         private string portalIdField;
         private string descriptionField;
         private string protocolField;

@@ -2,12 +2,8 @@ using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
 namespace IXVIVAN.Taurus.IspiAgentService.Interface {
-	[XmlType(Namespace = "http://www.ixvivan.com/ibase/beans/wsm")]
-	[Serializable()]
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("ProxyGen", "1.0.0.1")]
-	[System.Diagnostics.DebuggerStepThroughAttribute()]
-	[System.ComponentModel.DesignerCategoryAttribute("code")]
-	public class DhcpConfiguration : Configuration {
+	// Zweiter Teil von DhcpConfiguration (DhcpConfiguration.cs trägt die Attribute der Klasse).
+	public partial class DhcpConfiguration : Configuration {
 		private bool enabledField;
 		private string ipRangeNameField;
 		private IpAddressPoolItemDescribed ipRangeField;

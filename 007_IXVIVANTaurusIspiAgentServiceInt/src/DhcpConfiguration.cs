@@ -13,11 +13,11 @@ namespace IXVIVAN.Taurus.IspiAgentService.Interface
     [DesignerCategoryAttribute("code")]
     [XmlTypeAttribute(Namespace="http://www.ixvivan.com/ibase/beans/wsm")]
     [XmlIncludeAttribute(typeof(IbaseConfiguration))]
-    public class DhcpConfiguration : Configuration {
+    public partial class DhcpConfiguration : Configuration {
         private bool serviceField;
         private bool serviceFieldSpecified;
         private NetworkConfiguration[] scopesField;
-        [XmlElement(Order=0)]
+        [XmlElement(Order=13)]
         public bool service {
             get {
                 return this.serviceField;
@@ -35,7 +35,7 @@ namespace IXVIVAN.Taurus.IspiAgentService.Interface
                 this.serviceFieldSpecified = value;
             }
         }
-        [XmlArray(Order=1)]
+        [XmlArray(Order=14)]
         [XmlArrayItemAttribute("item")]
         public NetworkConfiguration[] scopes {
             get {
