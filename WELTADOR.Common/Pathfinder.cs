@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 
@@ -49,8 +50,17 @@ namespace WELTADOR.Common
         /// </summary>
         public static string GetSetting(string name)
         {
-            return ConfigurationManager.AppSettings[name];
+            lock (settingsLock)
+            {
+                // Read once: Mono's ConfigurationManager is not safe for concurrent first use.
+                if (settings == null)
+                    settings = new NameValueCollection(ConfigurationManager.AppSettings);
+                return settings[name];
+            }
         }
+
+        private static readonly object settingsLock = new object();
+        private static NameValueCollection settings;
 
         /// <summary>
         /// OEM-spezifische Einstellung "oem.name", sonst die allgemeine Einstellung "name".
