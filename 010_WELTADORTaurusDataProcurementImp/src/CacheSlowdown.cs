@@ -122,6 +122,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
 			try
 			{
 				this.ResetCacheSlowdown();
+				this.phaseDict.Clear();
 				if (File.Exists(fileName))
 				{
 					XmlReaderSettings settings = new XmlReaderSettings();

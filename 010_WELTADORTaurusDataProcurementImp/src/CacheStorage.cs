@@ -64,7 +64,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
 
         /// <summary>
         /// Lädt die gesicherten Elemente. Fehlt die Datei, ist nichts zu laden; ein Element, dessen
-        /// Typ nicht mehr geladen werden kann, wird übergangen.
+        /// Wert nicht mehr geladen werden kann, bleibt ohne Wert registriert (CheckInitialCaching).
         /// </summary>
         public ErrorCode LoadCache()
         {
@@ -79,6 +79,10 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                     foreach (XmlElement element in doc.DocumentElement.GetElementsByTagName("element"))
                     {
                         string key = element.GetAttribute("key");
+                        if (!serializationInfos.ContainsKey(key))
+                        {
+                            serializationInfos[key] = new SerializationInfoDO(true, XmlConvert.ToBoolean(element.GetAttribute("noCacheFatalError")));
+                        }
                         try
                         {
                             Type type = FindType(element.GetAttribute("type"));
@@ -87,10 +91,6 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                             AbstractBaseCacheElement cacheElement = (AbstractBaseCacheElement)Activator.CreateInstance(typeof(CacheElement<>).MakeGenericType(type), value);
                             cacheElement.LastChange = DateTime.Parse(element.GetAttribute("lastChange"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                             this[key] = cacheElement;
-                            if (!serializationInfos.ContainsKey(key))
-                            {
-                                serializationInfos[key] = new SerializationInfoDO(true, XmlConvert.ToBoolean(element.GetAttribute("noCacheFatalError")));
-                            }
                         }
                         catch (Exception ex)
                         {
