@@ -123,14 +123,17 @@ namespace WELTADOR.Taurus.DataProcurementCache.Interface
         public DateTime LastChange { get; set; }
     }
 
+    /// <summary>
+    /// Fields, not properties, so that SOAP names them plainly.
+    /// </summary>
     [Serializable]
     public class CacheSoapInfo
     {
-        public string Key { get; set; }
+        public string Key;
 
-        public string LastChange { get; set; }
+        public string LastChange;
 
-        public string Method { get; set; }
+        public string Method;
     }
 
     /// <summary>

@@ -150,7 +150,7 @@ namespace Program.Tests
                 ITaurusPlatform platform = program.Platform();
                 IList<IDataSourceService> sources;
                 Assert.Equal(ErrorCode.OK, platform.GetDataSourceServiceList(out sources));
-                IDataSourceService hdd = Assert.Single(sources, s => s.LoadBackend("Diagnosis") == ErrorCode.OK);
+                IDataSourceService hdd = Assert.Single(sources, s => s.LoadBackend("Diagnosis") == ErrorCode.OK && s.Category == "Diagnosis");
                 Dictionary<string, string> filter = new Dictionary<string, string> { { "method", "GetHddInfo" }, { "request", Request("HDD-DIAG-2024-03") } };
                 Func<string> query = () =>
                 {
