@@ -141,7 +141,7 @@ namespace WELTADOR.Common.Communication
                 lock (channelLock)
                 {
                     published.TryGetValue(url, out objRef);
-                    if (!HasSenderFor(url))
+                    if (!HasSenderFor(url) || (callbackPort != null && !HasReceiverFor(url)))
                     {
                         Direction direction = callbackPort == null ? Direction.Client : Direction.Bidirectional;
                         ChannelServices.RegisterChannel(CreateChannel(SchemeTransport(url, transport), formatter, direction, callbackPort ?? "0", timeout), false);
@@ -228,6 +228,27 @@ namespace WELTADOR.Common.Communication
                 string objectUri;
                 if (sender != null && sender.CreateMessageSink(url, null, out objectUri) != null)
                     return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Ob ein Server-Kanal des Prozesses Rückrufe über das Schema der URL annimmt.
+        /// </summary>
+        private static bool HasReceiverFor(string url)
+        {
+            string scheme = new Uri(url).Scheme + "://";
+            foreach (IChannel registered in ChannelServices.RegisteredChannels)
+            {
+                IChannelReceiver receiver = registered as IChannelReceiver;
+                ChannelDataStore store = receiver != null ? receiver.ChannelData as ChannelDataStore : null;
+                if (store == null)
+                    continue;
+                foreach (string channelUri in store.ChannelUris)
+                {
+                    if (channelUri.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
+                        return true;
+                }
             }
             return false;
         }
