@@ -220,6 +220,14 @@ namespace WELTADOR.Taurus.DataProcurementCache.Interface
         }
     }
 
+    /// <summary>
+    /// Ergebnistyp von Execute für Methoden ohne Rückgabewert; das Ergebnis bleibt null.
+    /// </summary>
+    [Serializable]
+    public sealed class VoidType
+    {
+    }
+
     public class DataProcurementCacheErrorCode
     {
         private static Type classType = null;

@@ -13,10 +13,10 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
     public class Configuration
     {
         /// <summary>
-        /// Relative paths resolve against the process's current directory.
+        /// Relative to Pathfinder.BasePath, like the backend folder IXVIVAN\Environment.
         /// </summary>
-        const string CFG_FILE = @"..\..\IXVIVAN\DataProcurement\cfg\VirgoAccessProviderConfig.xml";
-        const string IPADDRESS_CFG_FILE = @"..\..\IXVIVAN\DataProcurement\cfg\VirgoAccessList.xml";
+        const string CFG_FILE = @"IXVIVAN\DataProcurement\cfg\VirgoAccessProviderConfig.xml";
+        const string IPADDRESS_CFG_FILE = @"IXVIVAN\DataProcurement\cfg\VirgoAccessList.xml";
         string cfgFile;
         string ipAddressCfgFile;
 
@@ -28,8 +28,8 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
 
         public Configuration()
         {
-            this.cfgFile = CFG_FILE;
-            this.ipAddressCfgFile = IPADDRESS_CFG_FILE;
+            this.cfgFile = Path.Combine(WELTADOR.Common.Pathfinder.BasePath, CFG_FILE);
+            this.ipAddressCfgFile = Path.Combine(WELTADOR.Common.Pathfinder.BasePath, IPADDRESS_CFG_FILE);
 
             // default init
             this.updateInterval = 5;    // seconds

@@ -7,6 +7,7 @@ using WELTADOR.Taurus.DataProcurement.Support;
 using WELTADOR.Taurus.DataProcurementCache.Interface;
 using System.Xml.Serialization;
 using IXVIVAN.Taurus.IspiAgentService.Interface;
+using WELTADOR.Common;
 using WELTADOR.Common.Logger;
 
 namespace IXVIVAN.Taurus.WsmProvider.Implementation

@@ -240,7 +240,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             try
             {
                 ShareDO share = null;
-                if (!fileShareDict.TryGetValue(path, ref share))
+                if (!fileShareDict.TryGetValue(path, out share))
                 {
                     // The lookup runs only on the first block of a path. Later blocks reuse the
                     // cached share even if another share gets a newer copy meanwhile.
@@ -365,7 +365,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                 DateTime time = DateTime.Now;
                 // The remote action runs only for paths found in dateTimeDict. The stored time
                 // replaces DateTime.Now, and a path that is not found leaves the result Invalid.
-                if (dateTimeDict.TryGetValue(path, ref time))
+                if (dateTimeDict.TryGetValue(path, out time))
                 {
                     ShareDO share = FindLatestEntryShare(path);
                     ret = SetTriggeredTimeOnShare(share, path, time);

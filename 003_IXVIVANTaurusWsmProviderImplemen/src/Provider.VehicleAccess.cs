@@ -7,6 +7,7 @@ using WELTADOR.Common;
 using WELTADOR.Common.Data;
 using WELTADOR.Common.Logger;
 using WELTADOR.Common.ThreadSafe;
+using WELTADOR.Taurus.DataProcurementCache.Interface;
 using WELTADOR.Taurus.DataProcurementProvider.Interface;
 using WELTADOR.Taurus.VehicleAccess.Interface;
 using WELTADOR.Taurus.VehicleAccessManagement.Interface;
@@ -25,7 +26,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
         {
             // Needs dpCacheInstance and dpCacheControl from the base class, so this runs after
             // base.Initialize.
-            this.vaManager = new VehicleAccessManager(this.wsmImpl, this, this.dpCacheInstance, this.dpCacheControl);
+            this.vaManager = new VehicleAccessManager(this.wsmImpl, this, this.dpCacheInstance, (IDataProcurementCacheAdmin)this.dpCacheControl);
         }
 
         /// <summary>

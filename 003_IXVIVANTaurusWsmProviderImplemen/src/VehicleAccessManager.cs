@@ -210,7 +210,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                     using (vehiclesDict.WriterLock())
                                     {
                                         // check if Id alreadeady exists in dictionary
-                                        if (!vehiclesDict.TryGetValue(entry.deviceEx.id, ref vai))
+                                        if (!vehiclesDict.TryGetValue(entry.deviceEx.id, out vai))
                                         {
                                             // new vehicle access - add to dictionary
                                             vai = new VehicleAccessImplementation(wsmImpl, provider, dpCacheInstance, dpCacheAdmin);
@@ -224,7 +224,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                             // A device that dropped out and comes back under the
                                             // same id gets its previous Handle again; the
                                             // preserved entry is removed so it is used only once.
-                                            if (removedVehiclesDataDict.TryGetValue(entry.deviceEx.id, ref vadtp))
+                                            if (removedVehiclesDataDict.TryGetValue(entry.deviceEx.id, out vadtp))
                                             {
                                                 vai.Handle = vadtp.Handle;
                                                 removedVehiclesDataDict.Remove(entry.deviceEx.id);

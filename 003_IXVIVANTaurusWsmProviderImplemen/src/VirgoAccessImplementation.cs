@@ -1,6 +1,7 @@
 using System;
 using IXVIVAN.Taurus.IspiAgentService.IIvmConnector;
 using IXVIVAN.Taurus.IspiAgentService.Interface;
+using DeviceInformation = IXVIVAN.Taurus.IspiAgentService.IIvmConnector.DeviceInformation;
 using WELTADOR.Common;
 using WELTADOR.Common.Logger;
 using WELTADOR.Taurus.DataProcurement.Support;

@@ -13,18 +13,19 @@ namespace WELTADOR.Taurus.DataProcurement.Support
     /// OEM-Query, Beispiele:
     /// SELECT SystemExpirationDate FROM CacheDoDownload WHERE HasSoftwareOption IS OptionConstants.AC_COMPRESSOR
     /// PARSE IpodV2ExtendedData FROM CacheIPodV2Data
+    /// GET IsFallbackLanguageOrBrand FROM *
     /// </remarks>
     public static class QueryOemParser
     {
         /// <summary>
         /// Regulärer Ausdruck für die Query
         /// </summary>
-        private static Regex queryRegex = new Regex(@"^(\w+)\s(\*|[^\s]+)\sFROM\s(?:(CACHED)\s)?([\w]+)(?:\sWHERE\s(\w+)\sIS\s([^\s]+))?$", RegexOptions.IgnoreCase);
+        private static Regex queryRegex = new Regex(@"^(\w+)\s(\*|[^\s]+)\sFROM\s(?:(CACHED)\s)?(\*|\w+)(?:\sWHERE\s(\w+)\sIS\s([^\s]+))?$", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Queryfunktionen
         /// </summary>
-        public enum QueryCommand { Select = 0, Parse = 1 };
+        public enum QueryCommand { Select = 0, Parse = 1, Get = 2 };
 
         /// <summary>
         /// Parsen der Query

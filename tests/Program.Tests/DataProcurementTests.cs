@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using WELTADOR.Common;
 using WELTADOR.Taurus.DataProcurementProvider.Interface;
 using WELTADOR.Taurus.DataSourceService.Interface;
@@ -53,8 +55,12 @@ namespace Program.Tests
         [Fact]
         public void PlatformCallsWithoutProvidersOfTheirKind()
         {
+            // The shipped list without the WSM provider, the one provider of these kinds.
+            string directory = DataProcurementProcess.CopyBin();
+            string list = Path.Combine(directory, "cfg", "ApplicationConfig.xml");
+            File.WriteAllLines(list, File.ReadAllLines(list).Where(line => !line.Contains("\"WsmProvider\"")));
             using (new StandInProcess(null, "TDSServer"))
-            using (DataProcurementProcess program = new DataProcurementProcess())
+            using (DataProcurementProcess program = new DataProcurementProcess(directory))
             {
                 ITaurusPlatform platform = program.Platform();
 
@@ -66,7 +72,7 @@ namespace Program.Tests
                 Assert.Empty(storages);
                 IList<IDataSourceService> sources;
                 Assert.Equal(ErrorCode.OK, platform.GetDataSourceServiceList(out sources));
-                // No mapping for the system info type in the shipped dataMapping.xml.
+                // The shipped dataMapping.xml takes the system info from the missing WSM provider.
                 ISystemInfo system;
                 Assert.Equal(ErrorCode.Invalid, platform.GetSystemInfo(out system));
                 Assert.Null(system);

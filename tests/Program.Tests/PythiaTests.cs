@@ -19,9 +19,8 @@ namespace Program.Tests
         {
             IList<IDirectoryService> directories;
             Assert.Equal(ErrorCode.OK, platform.GetDirectoryServiceList(out directories));
-            IDirectoryService directory = Assert.Single(directories);
-            Assert.Equal("TaurusDirectoryService", directory.Name);
-            return directory;
+            // Beside the WSM provider's directory service.
+            return Assert.Single(directories, d => d.Name == "TaurusDirectoryService");
         }
 
         private static DirectoryServiceInformationDO Service(string name, string uri, DirectoryServiceLocation location, int performance)
