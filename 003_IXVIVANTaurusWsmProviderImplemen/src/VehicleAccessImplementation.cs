@@ -362,13 +362,13 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             {
                 // The property name is put into the SQL text, so only letters, digits, '_', '.',
                 // '[' and ']' are accepted, for example "channels[0].name". The null check comes
-                // first because Regex.IsMatch throws on null. A null name formats to "listEntry."
+                // first because Regex.IsMatch throws on null. A null name formats to "listEntryEx."
                 // with nothing after it.
                 if (property == null || Regex.IsMatch(property, @"^[A-Za-z0-9_.\[\]]*$"))
                 {
                     // Reads the state that the runner or Allocate cached for this id, so the
                     // values are at most one poll old.
-                    string sql = String.Format("SELECT listEntry.{0} FROM CACHED ivmGetDeviceState", property);
+                    string sql = String.Format("SELECT listEntryEx.{0} FROM CACHED ivmGetDeviceState", property);
                     error = this.provider.QueryOemInfo<S>(out result, sql, (string)this.id);
                 }
                 else

@@ -18,21 +18,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Web.Services;
-using System.Web.Services.Protocols;
-using System.Xml;
-using System.Xml.Serialization;
 using IXVIVAN.Taurus.IspiAgentService.IIvmConnector;
 using IXVIVAN.Taurus.IspiAgentService.Interface;
 
 namespace StandInServers
 {
-    public class AgentServer : HttpStandInServer
+    public class AgentServer : SoapStandInServer
     {
-        private const string SoapNamespace = "http://schemas.xmlsoap.org/soap/envelope/";
-
         private const string BackendPath = @"IXVIVAN\Environment\Wsm\IXVIVAN.Taurus.WsmProvider.AgentBackend.dll";
 
         // Error codes of the IVM answers.
@@ -44,19 +37,10 @@ namespace StandInServers
         private const short StateAvailable = 1;
         private const short StateConnected = 3;
 
-        private readonly Dictionary<string, Operation> operations = new Dictionary<string, Operation>();
-        private readonly object sync = new object();
         private List<ListEntryEx> devices;
         private readonly Dictionary<long, ListEntryEx> sessions = new Dictionary<long, ListEntryEx>();
         private long lastHandle;
         private List<ServiceUrl> services;
-
-        private sealed class Operation
-        {
-            public XmlSerializer Request;
-            public XmlSerializer Response;
-            public bool Void;
-        }
 
         public override string Name
         {
@@ -66,11 +50,6 @@ namespace StandInServers
         protected override int Port
         {
             get { return 23006; }
-        }
-
-        private string AgentDirectory
-        {
-            get { return Path.Combine(DataDirectory, "agent"); }
         }
 
         public override void Start(string dataDirectory)
@@ -86,91 +65,10 @@ namespace StandInServers
         }
 
         /// <summary>
-        /// Builds the request and response mappings of every operation as the SOAP client does:
-        /// wrapper elements from SoapDocumentMethod, parts from the XmlElement attributes.
-        /// </summary>
-        private void ImportOperations(Type backend)
-        {
-            WebServiceBindingAttribute binding = (WebServiceBindingAttribute)backend.GetCustomAttributes(typeof(WebServiceBindingAttribute), false)[0];
-            XmlReflectionImporter importer = new XmlReflectionImporter(binding.Namespace);
-            importer.IncludeTypes(backend);
-            List<string> names = new List<string>();
-            List<XmlMapping> mappings = new List<XmlMapping>();
-            foreach (MethodInfo method in backend.GetMethods())
-            {
-                SoapDocumentMethodAttribute soap = (SoapDocumentMethodAttribute)Attribute.GetCustomAttribute(method, typeof(SoapDocumentMethodAttribute));
-                if (soap == null)
-                    continue;
-                XmlReflectionMember[] parts = method.GetParameters()
-                    .Select(p => new XmlReflectionMember { MemberName = p.Name, MemberType = p.ParameterType, XmlAttributes = new XmlAttributes(p) })
-                    .ToArray();
-                XmlReflectionMember[] result = method.ReturnType == typeof(void) ? new XmlReflectionMember[0] : new[]
-                {
-                    new XmlReflectionMember { MemberName = method.Name + "Result", MemberType = method.ReturnType, XmlAttributes = new XmlAttributes(method.ReturnTypeCustomAttributes) }
-                };
-                XmlMembersMapping request = importer.ImportMembersMapping(string.IsNullOrEmpty(soap.RequestElementName) ? method.Name : soap.RequestElementName, soap.RequestNamespace, parts, true);
-                XmlMembersMapping response = importer.ImportMembersMapping(string.IsNullOrEmpty(soap.ResponseElementName) ? method.Name + "Response" : soap.ResponseElementName, soap.ResponseNamespace, result, true);
-                request.SetKey(method.Name + ":request");
-                response.SetKey(method.Name + ":response");
-                names.Add(method.Name);
-                mappings.Add(request);
-                mappings.Add(response);
-            }
-            XmlSerializer[] serializers = XmlSerializer.FromMappings(mappings.ToArray());
-            for (int i = 0; i < names.Count; i++)
-                operations[names[i]] = new Operation { Request = serializers[2 * i], Response = serializers[2 * i + 1], Void = backend.GetMethod(names[i]).ReturnType == typeof(void) };
-        }
-
-        protected override void Handle(HttpListenerContext context)
-        {
-            XmlDocument request = new XmlDocument();
-            request.LoadXml(ReadBody(context.Request));
-            XmlNamespaceManager ns = new XmlNamespaceManager(request.NameTable);
-            ns.AddNamespace("soap", SoapNamespace);
-            XmlElement call = request.SelectSingleNode("/soap:Envelope/soap:Body/*", ns) as XmlElement;
-            Operation operation;
-            if (call == null || !operations.TryGetValue(call.LocalName, out operation))
-            {
-                Fault(context, "Unknown operation " + (call == null ? "(none)" : call.LocalName));
-                return;
-            }
-            object[] args = (object[])operation.Request.Deserialize(new XmlNodeReader(call));
-            object result;
-            try
-            {
-                lock (sync)
-                    result = Answer(call.LocalName, args);
-            }
-            catch (Exception ex)
-            {
-                Fault(context, ex.Message);
-                return;
-            }
-
-            MemoryStream body = new MemoryStream();
-            using (XmlWriter writer = XmlWriter.Create(body, new XmlWriterSettings { Encoding = new UTF8Encoding(false) }))
-            {
-                writer.WriteStartElement("soap", "Envelope", SoapNamespace);
-                writer.WriteStartElement("soap", "Body", SoapNamespace);
-                operation.Response.Serialize(writer, operation.Void ? new object[0] : new[] { result });
-                writer.WriteEndElement();
-                writer.WriteEndElement();
-            }
-            Answer(context, 200, "text/xml; charset=utf-8", Encoding.UTF8.GetString(body.ToArray()));
-        }
-
-        private static void Fault(HttpListenerContext context, string message)
-        {
-            Answer(context, 500, "text/xml; charset=utf-8",
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"" + SoapNamespace + "\"><soap:Body><soap:Fault>" +
-                "<faultcode>soap:Server</faultcode><faultstring>" + System.Security.SecurityElement.Escape(message) + "</faultstring><detail/></soap:Fault></soap:Body></soap:Envelope>");
-        }
-
-        /// <summary>
         /// The answer of one call: IVM and directory operations work on the kept state, every other
         /// operation answers from its data file.
         /// </summary>
-        private object Answer(string operation, object[] args)
+        protected override object Answer(string operation, object[] args)
         {
             switch (operation)
             {
@@ -208,25 +106,10 @@ namespace StandInServers
             UncLink share = answer as UncLink;
             if (share != null)
             {
-                share.uncPath = Path.GetFullPath(Path.Combine(AgentDirectory, share.uncPath));
+                share.uncPath = Path.GetFullPath(Path.Combine(ServerDirectory, share.uncPath));
                 Directory.CreateDirectory(share.uncPath);
             }
             return answer;
-        }
-
-        /// <summary>
-        /// The answer an operation's data file holds, read with the operation's response mapping.
-        /// </summary>
-        private object ReadData(string operation)
-        {
-            string path = Path.Combine(AgentDirectory, operation + ".xml");
-            if (!File.Exists(path))
-                throw new InvalidOperationException("No data for operation " + operation);
-            using (XmlReader reader = XmlReader.Create(path))
-            {
-                object[] values = (object[])operations[operation].Response.Deserialize(reader);
-                return values.Length > 0 ? values[0] : null;
-            }
         }
 
         private ListEntryEx FindDevice(string id)
