@@ -66,7 +66,7 @@ namespace Program.Tests
                 Assert.Equal("00:1a:2b:3c:4d:5e", connection.MACAddress);
                 Assert.Equal("255.0.0.0", connection.NetworkMask);
                 Assert.Equal(VehicleAccessConnectionType.Ethernet, connection.Type);
-                Assert.False(Vehicles(platform).Any(v => v.Id == VirgoId && v.Name == VirgoId));
+                Assert.DoesNotContain(VirgoId, Vehicles(platform).Select(v => v.Name));
 
                 using (new StandInProcess(null, "virgo"))
                 {
@@ -86,7 +86,7 @@ namespace Program.Tests
                 }
 
                 // A VCI that no longer answers leaves the list.
-                Assert.False(Vehicles(platform).Any(v => v.Id == VirgoId && v.Name == VirgoId));
+                Assert.DoesNotContain(VirgoId, Vehicles(platform).Select(v => v.Name));
 
                 program.Stop();
             }
@@ -165,7 +165,7 @@ namespace Program.Tests
 
                 IList<IVehicleAccessManagementAccess> accesses;
                 Assert.Equal(ErrorCode.OK, management.ListAccess(out accesses));
-                Assert.Equal(0, accesses.Count);
+                Assert.Empty(accesses.Select(a => a.Setup.IpAddress));
                 Assert.Equal(ErrorCode.OK, management.AddAccess(new ForeignVehicleAccessSetupDO { Type = VehicleAccessType.Local, IpAddress = "127.0.0.2" }));
                 Assert.Equal(ErrorCode.OK, management.ListAccess(out accesses));
                 IVehicleAccessManagementAccess access = accesses.Single();
