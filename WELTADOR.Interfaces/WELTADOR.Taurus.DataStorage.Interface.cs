@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using WELTADOR.Common;
 
 namespace WELTADOR.Taurus.DataStorage.Interface
@@ -52,7 +53,7 @@ namespace WELTADOR.Taurus.DataStorage.Interface
         ErrorCode GetFreeSpace(out long space);
         ErrorCode GetLength(string path, out long length);
         ErrorCode SetLength(string path, long length);
-        ErrorCode GetBlock(string path, long fileOffset, out int readBytes, byte[] buffer, int offset, int count);
+        ErrorCode GetBlock(string path, long fileOffset, out int readBytes, [In, Out] byte[] buffer, int offset, int count);
         ErrorCode PutBlock(string path, long fileOffset, byte[] buffer, int offset, int count);
         ErrorCode SetDate(string path, DateTime date);
     }

@@ -155,7 +155,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                     // "\\srv\a\x\y.txt" give "x/y.txt".
                                     entry.Name = fileSystemInfo.FullName.Replace(share.Share, string.Empty);
                                     entry.Name = entry.Name.Trim(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
-                                    entry.Name = entry.Name.Replace(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                                    entry.Name = entry.Name.Replace(Path.DirectorySeparatorChar, '/');
                                     entry.Date = fileSystemInfo.LastWriteTime;
                                     if (fileSystemInfo is DirectoryInfo)
                                     {

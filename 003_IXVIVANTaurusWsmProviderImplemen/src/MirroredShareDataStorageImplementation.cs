@@ -150,6 +150,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                                     (kvp.Value as FileInfo).Length != targetElement.Length)
                                                 {
                                                     targetElement.Delete();
+                                                    elements.Remove(kvp.Key);
                                                 }
                                             }
                                             catch (System.Exception e)
@@ -158,9 +159,9 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                             }
                                         }
                                     }
-                                    else
+                                    if (!elements.ContainsKey(kvp.Key))
                                     {
-                                        // Fall: Datei in Referenzshare ist in anderem share garnicht vorhanden
+                                        // Fall: Datei in Referenzshare ist in anderem share garnicht (mehr) vorhanden
                                         string destPath = kvp.Value.FullName.Replace(shares[0].Share, share.Share);
                                         try
                                         {
@@ -294,7 +295,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                                     var entry = new DataStorageEntryDO();
                                     entry.Name = file.FullName.Replace(shareData.Share, "");
                                     entry.Name = entry.Name.Trim(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
-                                    entry.Name = entry.Name.Replace(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                                    entry.Name = entry.Name.Replace(Path.DirectorySeparatorChar, '/');
                                     entry.Date = file.LastWriteTime;
                                     if (file is DirectoryInfo)
                                     {

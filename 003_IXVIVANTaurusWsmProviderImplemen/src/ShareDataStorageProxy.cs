@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using IXVIVAN.Taurus.IspiAgentService.Interface;
 
 using WELTADOR.Common;
@@ -102,7 +103,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             return SelectImplementation(path).ListEntries(path, out entries);
         }
 
-        public ErrorCode GetBlock(string path, long fileOffset, out int readBytes, byte[] buffer, int offset, int count)
+        public ErrorCode GetBlock(string path, long fileOffset, out int readBytes, [In, Out] byte[] buffer, int offset, int count)
         {
             return SelectImplementation(path).GetBlock(path, fileOffset, out readBytes, buffer, offset, count);
         }

@@ -35,7 +35,7 @@ namespace Program.Tests
         /// <summary>
         /// A copy of the agent stand-in's data files, for a run that changes them.
         /// </summary>
-        private static string CopyAgentData()
+        internal static string CopyAgentData()
         {
             string target = Path.Combine(Path.GetTempPath(), "AgentData" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(target, "agent"));
