@@ -190,7 +190,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CallOutlastingItsTimeoutFallsBackToTheCachedValueOrReportsNoHit()
+        public async Task CallOutlastingItsTimeoutFallsBackToTheCachedValueOrReportsNoHit()
         {
             string bin = CopyBin("HddServiceRequest", "timeout", "2");
             string file = Path.Combine(bin, "cfg", "HddLogisticsProviderConfig.xml");
@@ -217,7 +217,7 @@ namespace Program.Tests
                 Task<ErrorCode> call = Task.Run(() => Lookup(platform, bin, "HDD-DIAG-2024-03", out answer));
                 Thread.Sleep(1000);
                 Assert.True(admin.ResetCacheSlowdown());
-                Assert.Equal(ErrorCode.OK, call.Result);
+                Assert.Equal(ErrorCode.OK, await call);
                 Assert.InRange(watch.Elapsed, TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(7));
                 Assert.Contains("version=\"2024.03.1\"", answer);
 
