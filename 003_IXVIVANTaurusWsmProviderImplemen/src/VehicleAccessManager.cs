@@ -187,6 +187,11 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                 // get list of vehicle access
                 ActiveDeviceListEx activeDevicesEx = null;
                 ret = dpCacheInstance.Execute<ActiveDeviceListEx>(out activeDevicesEx, "IspiAgentService", "ivmGetActiveDeviceList", new object[] { false });
+                if (ErrorCode.OK != ret)
+                {
+                    LocalLogger.Leave(ret, LF);
+                    return ret;
+                }
 
                 if (null != activeDevicesEx)
                 {
@@ -401,12 +406,12 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             switch (p)
             {
                 case 1: //available
-                    vas = VehicleAccessState.Connected;
+                    vas = VehicleAccessState.Available;
                     break;
 
                 case 2: //connecting
                 case 3: //connected
-                    vas = VehicleAccessState.Disconnecting;
+                    vas = VehicleAccessState.Connected;
                     break;
 
                 case 4:// ALIVE

@@ -53,8 +53,8 @@ namespace Program.Tests
                 Assert.Equal("ICOM", icom.Type);
                 Assert.Equal("1,2,3", icom.Firmware);
                 Assert.Equal(125, icom.BatteryVoltage);
-                // The agent's state 1 (available), which the provider reads as Connected.
-                Assert.Equal(VehicleAccessState.Connected, icom.State);
+                // The agent's state 1 (available).
+                Assert.Equal(VehicleAccessState.Available, icom.State);
                 IVehicleAccessChannelInfo[] channels = icom.Channels;
                 Assert.Equal(new[] { "HSFZ", "DCAN" }, channels.Select(c => c.Name));
                 Assert.Equal(new[] { "Ethernet", "D-CAN" }, channels.Select(c => c.Type));
@@ -77,7 +77,7 @@ namespace Program.Tests
                     Assert.Equal(VirgoId, virgo.Serial);
                     Assert.Equal("L6-Fahrzeug", virgo.Type);
                     Assert.Equal(124, virgo.BatteryVoltage);
-                    Assert.Equal(VehicleAccessState.Connected, virgo.State);
+                    Assert.Equal(VehicleAccessState.Available, virgo.State);
                     // The HSFZ channel runs over the VCI's own address.
                     IVehicleAccessChannelInfo hsfz = virgo.Channels.Single(c => c.Name == "HSFZ");
                     Assert.Equal("127.0.0.1", hsfz.IPAddress);
@@ -103,8 +103,8 @@ namespace Program.Tests
 
                 Assert.Equal(ErrorCode.OK, device.Allocate("tester", "127.0.0.1"));
                 Assert.Equal("tester", device.Session.Owner);
-                // The agent's state 3 (connected), which the provider reads as Disconnecting.
-                Assert.Equal(VehicleAccessState.Disconnecting, Vehicles(platform).Single(v => v.Id == "ICOM_0001").State);
+                // The agent's state 3 (connected).
+                Assert.Equal(VehicleAccessState.Connected, Vehicles(platform).Single(v => v.Id == "ICOM_0001").State);
                 Assert.Equal(AgentError(2), device.Allocate("other", "127.0.0.1"));
                 Assert.Equal(ErrorCode.OK, device.Refresh());
 
@@ -120,7 +120,7 @@ namespace Program.Tests
                 Assert.Equal(VehicleAccessState.Released, device.State);
                 // The agent no longer knows the session.
                 Assert.Equal(AgentError(3), device.Refresh());
-                Assert.Equal(VehicleAccessState.Connected, Vehicles(platform).Single(v => v.Id == "ICOM_0001").State);
+                Assert.Equal(VehicleAccessState.Available, Vehicles(platform).Single(v => v.Id == "ICOM_0001").State);
                 Assert.Equal(ErrorCode.OK, device.Allocate("other", "127.0.0.1"));
                 Assert.Equal("other", device.Session.Owner);
                 Assert.Equal(ErrorCode.OK, device.Release());
@@ -140,11 +140,11 @@ namespace Program.Tests
 
                 Assert.Equal(ErrorCode.OK, virgo.Allocate("tester", "127.0.0.1"));
                 // The VCI's state 5 (reserved) is the agent's state 3.
-                Assert.Equal(VehicleAccessState.Disconnecting, Virgo(platform).State);
+                Assert.Equal(VehicleAccessState.Connected, Virgo(platform).State);
                 Assert.Equal(AgentError(2), virgo.Allocate("other", "127.0.0.1"));
                 Assert.Equal(ErrorCode.OK, virgo.Refresh());
                 Assert.Equal(ErrorCode.OK, virgo.Release());
-                Assert.Equal(VehicleAccessState.Connected, Virgo(platform).State);
+                Assert.Equal(VehicleAccessState.Available, Virgo(platform).State);
                 Assert.Equal(ErrorCode.OK, virgo.Allocate("other", "127.0.0.1"));
                 Assert.Equal(ErrorCode.OK, virgo.Release());
 
