@@ -124,7 +124,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                     {
                         // Only the last failure survives in msg. The method still returns true, so
                         // the caller does not log it again.
-                        msg = "Die URL '" + httpBuilder.Uri.ToString() + "' fuer den Virgo-Fahrzeugzugang ist ungueltig: \n" + ex.Message;
+                        msg = "Die URL '" + httpBuilder.ToString() + "' fuer den Virgo-Fahrzeugzugang ist ungueltig: \n" + ex.Message;
                         
                         LocalLogger.Log(LogLevel.Fatal, msg, MyClassFile, new object[] { null }, "UpdateVehicleList", "VirgoAccessManager");
                     }
