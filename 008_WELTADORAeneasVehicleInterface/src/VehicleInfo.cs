@@ -122,7 +122,7 @@ namespace WELTADOR.Aeneas.Vehicle.Interface
             // Object.ToString returns the type name. Example: "Vci1[PChannels={CH1:a,CH2:?}]".
             if (m_TCPIPAddress == null)
             {
-                string str = string.Join(",", Array.ConvertAll<VehiclePChannelInfo, string>(m_pchannels, (VehiclePChannelInfo pchannel) => { return pchannel.ToString(); }));
+                string str = string.Join(",", Array.ConvertAll<VehiclePChannelInfo, string>(m_pchannels ?? new VehiclePChannelInfo[0], (VehiclePChannelInfo pchannel) => { return pchannel.ToString(); }));
                 // The doubled braces in the format string produce literal braces.
                 string result = string.Format("{0}[PChannels={{{1}}}]", m_vciType, str);
                 return result;

@@ -57,6 +57,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "CH1", "CH2" }, Array.ConvertAll(info.PChannels, c => c.Name));
             Assert.Equal("a:1", info.PChannels[0].Connection);
             Assert.Equal("Vci1[PChannels={CH1:a:1,CH2:?}]", info.ToString());
+            Assert.Equal("Vci1[PChannels={}]", VehicleInfo.Create("Vci1", (string)null).ToString());
 
             Assert.False(VehicleInfo.TryParse("Vci1[Channels=CH1:a]", out info));
             Assert.Null(info);
