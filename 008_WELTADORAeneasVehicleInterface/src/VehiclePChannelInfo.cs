@@ -11,9 +11,9 @@ namespace WELTADOR.Aeneas.Vehicle.Interface
         private string m_connection;
         private string m_name;
         /// <summary>
-        /// New channels start as Connected, not Disconnected.
+        /// New channels start as Disconnected until the VCP opens them.
         /// </summary>
-        private PChannelConnectionState m_connectionState = PChannelConnectionState.Connected;
+        private PChannelConnectionState m_connectionState = PChannelConnectionState.Disconnected;
         #endregion
         internal VehiclePChannelInfo() { }
 

@@ -30,7 +30,7 @@ namespace Solvitra.Services.Implementation
 
         public string Name { get; private set; }
 
-        public PChannelConnectionState ConnectionState { get; set; } = PChannelConnectionState.Connected;
+        public PChannelConnectionState ConnectionState { get; set; } = PChannelConnectionState.Disconnected;
     }
 
     public enum PChannelConnectionState
