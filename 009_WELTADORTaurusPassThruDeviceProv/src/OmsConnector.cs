@@ -90,10 +90,10 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         /// </summary>
         private bool lostConnection = false;
 
-        delegate short InitPttDelegate();
-        delegate short DeinitPttDelegate();
-        delegate short GetClampState15Delegate();
-        delegate short GetClampState30Delegate();
+        delegate short InitPttDelegate(IntPtr env, IntPtr cls);
+        delegate short DeinitPttDelegate(IntPtr env, IntPtr cls);
+        delegate short GetClampState15Delegate(IntPtr env, IntPtr cls);
+        delegate short GetClampState30Delegate(IntPtr env, IntPtr cls);
 
         /// <summary>
         /// Die OMS-PTT-Implementierung erhält zwar als Pfad für die PTT-Bibliothek den PTTD-Pfad,
@@ -521,7 +521,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             {
                 // Only an exact PTT_SUCCESS (0) counts as success. Any other code, including
                 // unknown positive ones, leaves isInitialized unchanged.
-                Int16 ret = initPttFunction();
+                Int16 ret = initPttFunction(IntPtr.Zero, IntPtr.Zero);
                 if (GetResponseType(ret) == PTT_RESPONSE.PTT_SUCCESS)
                 {
                     // A successful init clears the flag set by a failed clamp 15 read, so the next
@@ -557,7 +557,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             {
                 // If deinit fails, isInitialized stays true, so Dispose will call the deinit
                 // function once more before freeing the library.
-                Int16 ret = deinitPttFunction();
+                Int16 ret = deinitPttFunction(IntPtr.Zero, IntPtr.Zero);
                 if (GetResponseType(ret) == PTT_RESPONSE.PTT_SUCCESS)
                 {
                     isInitialized = false;
@@ -586,7 +586,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             short result = -1;
             try
             {
-                result = getClampState15Function();
+                result = getClampState15Function(IntPtr.Zero, IntPtr.Zero);
                 if (result < 0)
                 {
                     lostConnection = true;
@@ -611,7 +611,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             short result = 0;
             try
             {
-                result = getClampState30Function();
+                result = getClampState30Function(IntPtr.Zero, IntPtr.Zero);
                 if (result < 0)
                 {
                     throw new Exception(GetAsText(result));
@@ -685,7 +685,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                 if (isInitialized)
                 {
                     // The deinit result is ignored here; the library is freed regardless.
-                    deinitPttFunction();
+                    deinitPttFunction(IntPtr.Zero, IntPtr.Zero);
                 }
                 FreeResources();
             }
