@@ -250,8 +250,8 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
       {
          LocalLogger.Enter(sourceFilePath, new object[] { voidPtr, deviceId });
          ErrorCode result = ErrorCode.Invalid;
-         // Only STATUS_NOERROR maps to OK. Every other driver code becomes Invalid and is kept
-         // only in the log.
+         // Only STATUS_NOERROR maps to OK. The device-in-use code is passed on as is; every other
+         // driver code becomes Invalid and is kept only in the log.
          int ret = passThruOpenDelegate(voidPtr, ref deviceId);
          if (ret == STATUS_NOERROR)
          {
@@ -260,6 +260,11 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
          }
          else
          {
+            if (ret == ERR_DEVICE_IN_USE)
+            {
+               result = (ErrorCode)ERR_DEVICE_IN_USE;
+            }
+
             LocalLogger.Log(LogLevel.Debug, string.Format(CultureInfo.InvariantCulture, "Herstellen der Verbindung zum PassThru-Gerät (deviceId: {0}) fehlgeschlagen, Fehlerwert: {1}", deviceId, ret));
          }
 
