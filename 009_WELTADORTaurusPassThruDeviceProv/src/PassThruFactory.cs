@@ -71,6 +71,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
 
             var driverLocations = new Dictionary<string, IPassThruDeviceConnector>();
             var pttInstances = new Dictionary<string, IPassThruDeviceConnector>();
+            var instanceDrivers = new HashSet<string>();
             // Creating PassThruConnectors here.
             foreach (var passThruSupport in sortedPassThruSupportKeys)
             {
@@ -87,7 +88,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                         {
                             // The first support key in sorted order wins for each driver name, so
                             // a specific key takes priority over the plain one.
-                            if (!driverLocations.ContainsKey(key))
+                            if (!driverLocations.ContainsKey(key) && !instanceDrivers.Contains(key))
                             {
                                 using (RegistryKey pttKey = pttSupportKey.OpenSubKey(key))
                                 {
@@ -115,6 +116,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                                                             // connector is dropped in favour of one connector
                                                             // per instance.
                                                             driverLocations.Remove(key);
+                                                            instanceDrivers.Add(key);
                                                             var normalizedLookupKey = key + " #" + instanceNo;
                                                             if (!pttInstances.ContainsKey(normalizedLookupKey))
                                                             {
