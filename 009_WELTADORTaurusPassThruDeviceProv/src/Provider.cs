@@ -39,6 +39,12 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
 
         public override ErrorCode Shutdown()
         {
+            if (m_PeriodicCacheUpdateTimer != null)
+            {
+                m_PeriodicCacheUpdateTimer.Stop();
+                m_PeriodicCacheUpdateTimer.Dispose();
+                m_PeriodicCacheUpdateTimer = null;
+            }
             return base.Shutdown();
         }
 
@@ -117,7 +123,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                     }
 
                     // falls weniger als 1 min vergangen -> cache
-                    if (delta.TotalSeconds < 60 && m_Cache.TryGetValue(connector, out access))
+                    if (delta.TotalSeconds < 60 && TryGetCached(connector, out access))
                     {
                         if (access != null)
                         {
@@ -148,17 +154,25 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             }
         }
 
+        private bool TryGetCached(IPassThruDeviceConnector connector, out IVehicleAccess access)
+        {
+            lock (m_Cache)
+            {
+                return m_Cache.TryGetValue(connector, out access);
+            }
+        }
+
         /// <summary>
         /// Disables the timer while the connectors are queried so a slow pass cannot overlap the
         /// next tick, then re-enables it.
         /// </summary>
         private void UpdateVehicleList(object sender, ElapsedEventArgs e)
         {
+            Timer timer = sender as Timer;
             try
             {
                 LocalLogger.Enter();
 
-                Timer timer = sender as Timer;
                 if (timer != null)
                 {
                     timer.Enabled = false;
@@ -177,11 +191,10 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                     connector.TryGetPassThruDevice(out access);
                     // A failed query stores null, so GetVehicleList reports no device for that
                     // connector until a later pass finds it.
-                    this.m_Cache[connector] = access;
-                }
-                if (timer != null)
-                {
-                    timer.Enabled = true;
+                    lock (m_Cache)
+                    {
+                        this.m_Cache[connector] = access;
+                    }
                 }
 
                 LocalLogger.Leave();
@@ -189,6 +202,13 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             catch (Exception ex)
             {
                 LocalLogger.Catch(ex);
+            }
+            finally
+            {
+                if (timer != null && timer == m_PeriodicCacheUpdateTimer)
+                {
+                    timer.Enabled = true;
+                }
             }
         }
 
