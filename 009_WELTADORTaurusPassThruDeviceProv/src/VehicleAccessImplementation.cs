@@ -32,6 +32,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         private ThreadSafeType<IVehicleAccessChannelInfo[]> channels = new ThreadSafeType<IVehicleAccessChannelInfo[]>();
         private ThreadSafeType<IVehicleAccessConnectionInfo> connection = new ThreadSafeType<IVehicleAccessConnectionInfo>();
         private ThreadSafeType<IVehicleAccessSessionInfo> session = new ThreadSafeType<IVehicleAccessSessionInfo>();
+        private readonly object allocateLock = new object();
 
         public VehicleAccessImplementation(IDataProcurementProvider prov, IDataProcurementCache cache)
             : base(prov, cache) { }
@@ -47,15 +48,23 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             {
                 LocalLogger.Enter(new object[2] { owner, ipAddress });
                 ErrorCode errCode = ErrorCode.Invalid;
-                if (this.state.Value == VehicleAccessState.Available)
+                bool reserved = false;
+                lock (this.allocateLock)
                 {
-                    VehicleAccessSessionInfoDO sessionInfo = new VehicleAccessSessionInfoDO();
-                    sessionInfo.Owner = owner;
-                    this.session.Value = sessionInfo;
-                    this.state.Value = VehicleAccessState.Reserved;
-                    // The handle is the current tick count, so it is nonzero while reserved and
-                    // differs for each reservation. Release sets it back to 0.
-                    this.handle.Value = DateTime.Now.Ticks;
+                    if (this.state.Value == VehicleAccessState.Available)
+                    {
+                        VehicleAccessSessionInfoDO sessionInfo = new VehicleAccessSessionInfoDO();
+                        sessionInfo.Owner = owner;
+                        this.session.Value = sessionInfo;
+                        this.state.Value = VehicleAccessState.Reserved;
+                        // The handle is the current tick count, so it is nonzero while reserved and
+                        // differs for each reservation. Release sets it back to 0.
+                        this.handle.Value = DateTime.Now.Ticks;
+                        reserved = true;
+                    }
+                }
+                if (reserved)
+                {
                     // The connector list is copied under its lock and the connectors are called
                     // after the lock is released, so InitPTT never runs while the list is locked.
                     Provider passThruProvider = this.provider as Provider;
