@@ -115,7 +115,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                     }
                     mappingDo.Name = targetElement.GetAttribute("name");
                     mapping.Add(mappingDo.Name, mappingDo);
-                    var providerElements = doc.GetElementsByTagName("provider");
+                    var providerElements = targetElement.GetElementsByTagName("provider");
                     var allInterfaceTypes = new List<Type>();
                     foreach (XmlElement providerElement in providerElements)
                     {
@@ -161,7 +161,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
         }
 
         /// <summary>
-        /// Returns OK with a new target object only when every entry filled a property; otherwise
+        /// Returns OK with a new target object only when every supplied property was filled; otherwise
         /// merged is null. A type with no mapping yields Invalid.
         /// </summary>
         public ErrorCode Merge<T>(out T merged, Dictionary<string, T> values) where T :class
@@ -175,7 +175,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                 if (this.mapping.TryGetValue(typeof(T).FullName, out mappingDo))
                 {
                     var includedList = new List<String>();
-                    var entryCount = mappingDo.Entries.Count;
+                    var entryCount = mappingDo.Entries.Where(e => e.Supplied).Select(e => e.Property).Distinct().Count();
                     // The object is created without running a constructor, so unmapped properties
                     // keep default values rather than constructor values.
                     merged = (T)FormatterServices.GetUninitializedObject(mappingDo.ReturnType);
@@ -243,7 +243,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                         }
                     }
 
-                    // Success needs as many filled properties as there are entries, so this check
+                    // Success needs as many filled properties as there are distinct supplied properties, so this check
                     // also rejects a loop that a break ended early.
                     if (entryCount == includedList.Count)
                     {
