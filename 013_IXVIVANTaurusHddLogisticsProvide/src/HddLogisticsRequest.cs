@@ -110,6 +110,11 @@ namespace IXVIVAN.Taurus.HddLogisticsProvider.Implementation
           result=true;
         }
       }
+      catch(WebException wex)
+      {
+        // Request not successful, e.g. error status from the server
+        if(wex.Response!=null) wex.Response.Close();
+      }
       catch(Exception)
       {
         // Request not successful, e.g. website not available
@@ -172,6 +177,11 @@ namespace IXVIVAN.Taurus.HddLogisticsProvider.Implementation
         requestStream=httpWebResponse.GetResponseStream();
         responseStreamReader=new StreamReader(requestStream); 
         hddServiceErrorMsg=responseStreamReader.ReadToEnd();
+      }
+      catch(WebException wex)
+      {
+        if(wex.Response!=null) wex.Response.Close();
+        throw;
       }
       finally
       {
