@@ -121,6 +121,11 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
         private static volatile ThreadSafeList<WaitListHelperDO> DownloadWaitList = new ThreadSafeList<WaitListHelperDO>();
 
         /// <summary>
+        /// Sperrobjekt für Änderungen an der Warteliste
+        /// </summary>
+        private static readonly object waitListLock = new object();
+
+        /// <summary>
         /// Manueller Retry des Downloads
         /// </summary>
         private bool manualRetry;
@@ -476,18 +481,26 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
         {
             string result = "error";
 
+            // Set before the abort. The download thread reads this flag and keeps the
+            // wait-list entry, so the GetData call below still finds currentWaitListHelper.
+            // GetData resets the flag to false.
+            lock (downloadProgressLock)
+            {
+                manualRetry = true; // Abort darf RemoveSelf nicht ausführen
+            }
+
             // If the running transfer cannot be aborted, the slot is freed and no restart is
             // attempted.
             if (transferClient.Abort() != ErrorCode.OK)
             {
+                lock (downloadProgressLock)
+                {
+                    manualRetry = false;
+                }
                 RemoveSelfFromWaitList();
 
                 return result;
             }
-            // Set only after a successful abort. The download thread reads this flag and keeps the
-            // wait-list entry, so the GetData call below still finds currentWaitListHelper.
-            // GetData resets the flag to false.
-            manualRetry = true; // Abort darf RemoveSelf nicht ausführen
 
 
             bool status = true;
@@ -553,6 +566,7 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
             try
             {
                 using (DownloadWaitList.ReaderLock())
+                lock (waitListLock)
                 {
                     if (currentWaitListHelper == null)
                     {
@@ -1077,10 +1091,13 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
                     // Repeated calls are harmless because the helper is cleared after removal. A
                     // later IsAnotherTransferActive creates a new entry, placed behind the
                     // existing entries of its group.
-                    if (currentWaitListHelper != null)
+                    lock (waitListLock)
                     {
-                        DownloadWaitList.Remove(currentWaitListHelper);
-                        currentWaitListHelper = null;
+                        if (currentWaitListHelper != null)
+                        {
+                            DownloadWaitList.Remove(currentWaitListHelper);
+                            currentWaitListHelper = null;
+                        }
                     }
                 }
             }
