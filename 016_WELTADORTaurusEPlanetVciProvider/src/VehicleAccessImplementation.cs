@@ -34,6 +34,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         private ThreadSafeType<IVehicleAccessChannelInfo[]> channels = new ThreadSafeType<IVehicleAccessChannelInfo[]>();
         private ThreadSafeType<IVehicleAccessConnectionInfo> connection = new ThreadSafeType<IVehicleAccessConnectionInfo>();
         private ThreadSafeType<IVehicleAccessSessionInfo> session = new ThreadSafeType<IVehicleAccessSessionInfo>();
+        private readonly object allocateLock = new object();
 
         #endregion Epsilon
 
@@ -51,6 +52,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
             LocalLogger.Enter(@"PassThruDeviceProvider\VehicleAccessImplementation.cs", owner, ipAddress);
             ErrorCode err = ErrorCode.Invalid;
 
+            lock (allocateLock)
             if (state.Value == VehicleAccessState.ready)
             {
                 // The new session replaces any earlier one, so it holds only the owner, without Id
@@ -87,7 +89,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         {
             LocalLogger.Progress(LogLevel.debug, "Release von Id " + (string)id,
                 @"PassThruDeviceProvider\VehicleAccessImplementation.cs");
-            ErrorCode err = ErrorCode.Invalid;
+            ErrorCode err = ErrorCode.OK;
 
             VehicleAccessSessionInfoDO sessionInfo = new VehicleAccessSessionInfoDO();
             sessionInfo.Owner = System.String.Empty;
@@ -101,7 +103,6 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
             session.Value = sessionInfo;
             state.Value = VehicleAccessState.ready;
             handle.Value = 0;
-            err = ErrorCode.OK;
 
             LocalLogger.Leave(err, @"PassThruDeviceProvider\VehicleAccessImplementation.cs");
             return err;
