@@ -330,7 +330,7 @@ namespace WELTADOR.Taurus.DataProcurement.Support
                                     if (restrProp != null)
                                     {
                                         object val = restrProp.GetValue(a, null);
-                                        if (val.ToString() == restriction.Value)
+                                        if (val != null && val.ToString() == restriction.Value)
                                         {
                                             restrObj = a;
                                             break;
