@@ -191,7 +191,7 @@ namespace WELTADOR.Taurus.WebServiceProvider.Implementation
                     diService.Format = "webservice";
                     diService.Location = DirectoryServiceLocation.ClientServer;
                     ids.Add(foundData.DirectoryServiceInformation.Uri);
-                    idDict.Add(foundData.DirectoryServiceInformation.Uri, foundData);
+                    idDict[foundData.DirectoryServiceInformation.Uri] = foundData;
                 } else {
                     var searchData = new WebServiceBackendSearchDataDO();
                     // Without "uri", a "serviceName" is required; otherwise the method returns

@@ -43,6 +43,8 @@ namespace Program.Tests
                 // Registered by its URI, without the directory.
                 Assert.Equal(ErrorCode.OK, web.GetDataSources(Pairs("uri", ServiceUri, "username", "workshop", "password", "secret"), out ids));
                 Assert.Equal(ServiceUri, Assert.Single(ids));
+                // Registering the same URI again replaces the entry.
+                Assert.Equal(ErrorCode.OK, web.GetDataSources(Pairs("uri", ServiceUri, "username", "workshop", "password", "secret"), out ids));
                 Assert.Equal(ErrorCode.OK, web.GetProperties(ServiceUri, out properties));
                 Assert.Equal("ClientServer", properties["location"]);
                 Assert.Equal("webservice", properties["format"]);
