@@ -43,6 +43,7 @@ namespace WELTADOR.Taurus.SimulationProvider.Implementation
 		/// Null until the first Allocate or Release stores a session object.
 		/// </summary>
 		private ThreadSafeType<IVehicleAccessSessionInfo> session = new ThreadSafeType<IVehicleAccessSessionInfo> ();
+		private readonly object allocateLock = new object ();
 
 		#endregion // attributes
 
@@ -70,6 +71,7 @@ namespace WELTADOR.Taurus.SimulationProvider.Implementation
 			ErrorCode retVal = ErrorCode.Invalid;
 			VehicleAccessSessionInfoDO sessionObj;
 
+			lock (allocateLock)
 			if (state.Value == VehicleAccessState.ONLINE)
 			{
 				sessionObj = new VehicleAccessSessionInfoDO ();
