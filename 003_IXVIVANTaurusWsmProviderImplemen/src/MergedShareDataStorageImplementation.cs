@@ -58,7 +58,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
         {
             // Returns null when no share holds path as a file or directory.
             var shares = GetShareData();
-            DateTime ageLatest = DateTime.MinValue;
+            DateTime latestWriteTime = DateTime.MinValue;
             AbstractShareDataStorage.ShareDO retval = null;
             foreach (AbstractShareDataStorage.ShareDO share in shares)
             {
@@ -74,17 +74,17 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                     {
                         // The comparison is strict, so on equal write times the earlier share in
                         // the list wins.
-                        if (File.GetLastWriteTime(fullPath) > ageLatest)
+                        if (File.GetLastWriteTime(fullPath) > latestWriteTime)
                         {
-                            ageLatest = File.GetLastWriteTime(fullPath);
+                            latestWriteTime = File.GetLastWriteTime(fullPath);
                             retval = share;
                         }
                     }
                     else if (Directory.Exists(fullPath))
                     {
-                        if (Directory.GetLastWriteTime(fullPath) > ageLatest)
+                        if (Directory.GetLastWriteTime(fullPath) > latestWriteTime)
                         {
-                            ageLatest = Directory.GetLastWriteTime(fullPath);
+                            latestWriteTime = Directory.GetLastWriteTime(fullPath);
                             retval = share;
                         }
                     }

@@ -162,7 +162,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
         private bool IsAlive(String foreignIP)
         {
             LocalLogger.Enter(foreignIP);
-            bool amIAlive = false;
+            bool isAlive = false;
 
             try
             {
@@ -184,19 +184,19 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
 
                 if (errorCode == ErrorCode.OK)
                 {
-                    amIAlive = proxy.IsAlive();
+                    isAlive = proxy.IsAlive();
                 }
             }
             catch (Exception ex)
             {
                 LocalLogger.Catch(ex, foreignIP);
                 LocalLogger.Log(LogLevel.Error, "Fehler durch geworfene Exception");
-                amIAlive = false;
+                isAlive = false;
             }
 
-            LocalLogger.Leave(amIAlive, foreignIP);
+            LocalLogger.Leave(isAlive, foreignIP);
 
-            return amIAlive;
+            return isAlive;
         }
 
         /// <summary>

@@ -535,13 +535,13 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                 QueryOemParser.QueryCommand command;
                 string containerName;
                 string propertyName;
-                bool shouldDecode;
+                bool cacheOnly;
                 KeyValuePair<string, string> filterEntry;
 
                 bool outcome = false;
                 // A parse error is not returned directly. Outcome stays false and the query goes
                 // to the base provider.
-                err = QueryOemParser.Parse(query, out command, out containerName, out propertyName, out shouldDecode, out filterEntry);
+                err = QueryOemParser.Parse(query, out command, out containerName, out propertyName, out cacheOnly, out filterEntry);
                 if (err == ErrorCode.OK)
                 {
                     // Only a Get on container "*" for IsFallbackLanguageOrBrand is answered here.

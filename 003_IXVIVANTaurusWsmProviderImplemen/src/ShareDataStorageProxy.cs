@@ -82,15 +82,15 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             space = long.MaxValue;
             ErrorCode ret = ErrorCode.Invalid;
 
-            long dummy;
+            long storageSpace;
             foreach (KeyValuePair<String, AbstractShareDataStorage> kvp in shareDataStorages)
             {
-                dummy = long.MaxValue;
-                if ((ret = kvp.Value.GetFreeSpace(out dummy)) == ErrorCode.OK)
+                storageSpace = long.MaxValue;
+                if ((ret = kvp.Value.GetFreeSpace(out storageSpace)) == ErrorCode.OK)
                 {
-                    if (dummy < space)
+                    if (storageSpace < space)
                     {
-                        space = dummy;
+                        space = storageSpace;
                     }
                 }
             }

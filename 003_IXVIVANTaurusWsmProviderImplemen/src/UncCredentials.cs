@@ -70,8 +70,8 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
             useInfo.ui2_domainname = domainname;
             useInfo.ui2_password = password;
             useInfo.ui2_asg_type = 0xFFFFFFFF;
-            uint returncode;
-            uint result = NetUseAdd(null, 2, ref useInfo, out returncode);
+            uint parmError;
+            uint result = NetUseAdd(null, 2, ref useInfo, out parmError);
             if (result != 0)
             {
                 throw new Win32Exception((int)result);

@@ -494,8 +494,8 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                         // Takes the first two bytes of the port value as unsigned, which on a
                         // little-endian machine are its low 16 bits, so a port delivered as signed
                         // -5536 is stored as 60000.
-                        UInt16 childValue = BitConverter.ToUInt16(BitConverter.GetBytes(chan.port), 0);
-                        vaci.Port = (Int32)childValue;
+                        UInt16 unsignedPort = BitConverter.ToUInt16(BitConverter.GetBytes(chan.port), 0);
+                        vaci.Port = unsignedPort;
                         vaci.Type = GetChannelType(chan.type);
                         if (chan.active)
                             vaci.State = VehicleAccessChannelState.Active;
