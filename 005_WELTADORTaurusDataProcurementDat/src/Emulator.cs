@@ -487,11 +487,11 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
 
                 Array enumItems = Enum.GetValues(parameterType);
 
-                string node = xmlNode.InnerText.Trim();
+                string enumText = xmlNode.InnerText.Trim();
 
                 foreach(object item in enumItems)
                 {
-                    if(node.Equals(item.ToString(), StringComparison.OrdinalIgnoreCase))
+                    if(enumText.Equals(item.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         return item;
                     }

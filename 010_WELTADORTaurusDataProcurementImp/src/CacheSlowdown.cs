@@ -45,7 +45,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
 			}
 		}
 
-        private void SetProfileDict(string key)
+        private void SwitchToTriggeredPhase(string key)
         {
             SlowdownPhase potentialPhase = null;
             if (this.phaseDict.TryGetValue(key, out potentialPhase))
@@ -73,7 +73,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
             try
             {
                 int ms = 0;
-                this.SetProfileDict(key);
+                this.SwitchToTriggeredPhase(key);
                 if (this.currentPhase.TryGetValue(key, out ms))
                 {
                     if ((ms > 0))

@@ -51,11 +51,11 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
 			    var providerItem = item as IVehicleAccessManagement;
 			    if (providerItem != null)
 			    {
-			        IList<IVehicleAccessManagementAccess> m_result = new List<IVehicleAccessManagementAccess>();
-			        erg = providerItem.ListAccess(out m_result);
+			        IList<IVehicleAccessManagementAccess> providerAccessList = new List<IVehicleAccessManagementAccess>();
+			        erg = providerItem.ListAccess(out providerAccessList);
 			        if (erg == ErrorCode.OK)
 			        {
-			            foreach(var accessElement in m_result)
+			            foreach(var accessElement in providerAccessList)
 			            {
 			                accessList.Add(accessElement);
 			            }

@@ -123,7 +123,7 @@ namespace WELTADOR.Taurus.DataProcurement.Support
             return rc;
         }
 
-        #region private
+        #region Named keys
         /// <summary>
         /// NamedKey-Dictionary
         /// </summary>
@@ -346,7 +346,7 @@ namespace WELTADOR.Taurus.DataProcurement.Support
                                 switch (command)
                                 {
                                     case QueryOemParser.QueryCommand.Select:
-                                        bool foundProp = false;
+                                        bool pathFailed = false;
                                         // "*" returns the object unchanged. Otherwise the dotted
                                         // path is followed step by step. Example: "Items[2].Name"
                                         // reads Items, then element 2, then Name.
@@ -376,7 +376,7 @@ namespace WELTADOR.Taurus.DataProcurement.Support
                                                     {
                                                         // Set when the path cannot be followed. rc then
                                                         // stays Invalid and result stays default.
-                                                        foundProp = true;
+                                                        pathFailed = true;
                                                         break;
                                                     }
                                                 }
@@ -389,13 +389,13 @@ namespace WELTADOR.Taurus.DataProcurement.Support
                                                 }
                                                 else if (arrayIndex != -1)
                                                 {
-                                                    foundProp = true;
+                                                    pathFailed = true;
                                                     break;
                                                 }
 
                                             }
                                         }
-                                        if (foundProp)
+                                        if (pathFailed)
                                             break;
 
                                         // If T does not match the value found, the cast throws,
