@@ -347,7 +347,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
                 this.registeredPythia.Protocol = "tcp";
 
                 //Service-Name:
-                this.registeredPythia.ServiceName = "WELTADOR.Taurus.Pythia.Interface.ITDSServer";
+                this.registeredPythia.ServiceName = TDSSERVICENAME;
 
                 //Expected Uri-Format: tcp://127.0.0.1:11010/TDSServer (11010 ist der Pythia-Port)
                 this.registeredPythia.Uri = String.Format("tcp://{0}:{1}/TDSServer",
