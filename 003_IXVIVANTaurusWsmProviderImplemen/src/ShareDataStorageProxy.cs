@@ -73,8 +73,7 @@ namespace IXVIVAN.Taurus.WsmProvider.Implementation
 
         public ErrorCode DeleteEntry(IDataStorageEntry entry)
         {
-            string path = entry.Name;
-            return SelectImplementation(path).DeleteEntry(entry);
+            return SelectImplementation(entry.Name).DeleteEntry(entry);
         }
 
         public ErrorCode GetFreeSpace(out long space)

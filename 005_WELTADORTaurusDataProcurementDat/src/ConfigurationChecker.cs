@@ -375,11 +375,10 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
                             {
                                 // Encoding.UTF8.GetString keeps a leading byte-order mark as the
                                 // first character of the string.
-                                string rulesetDocument = Encoding.UTF8.GetString(configuration);
+                                string schemaDocument = Encoding.UTF8.GetString(configuration);
                                 // The interface returns an array. This component always supplies
                                 // exactly one schema document.
-                                string[] result = new string[] { rulesetDocument };
-                                return result;
+                                return new string[] { schemaDocument };
                             }
                         }
                         catch (BadImageFormatException ex)

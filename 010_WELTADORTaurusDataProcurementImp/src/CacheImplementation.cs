@@ -473,7 +473,6 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                                 return;
                             };
                         }
-                        var f = finishedCallbackUpdate;
 
                         var tlast = DateTime.MinValue;
                         var letsContinue = true;
@@ -497,7 +496,7 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                         if(letsContinue)
                         {
                             asyncRunningList.Add(cacheKey);
-                            AsynchronousCall(interfaceName, methodName, f, exceptionCallback, args);
+                            AsynchronousCall(interfaceName, methodName, finishedCallbackUpdate, exceptionCallback, args);
                         }
 
                         // The caller gets whatever is cached at this moment, not the result of the
@@ -548,11 +547,10 @@ namespace WELTADOR.Taurus.DataProcurement.Implementation
                                                                                           cacheKey);
                                                       };
                         }
-                        var f = finishedCallbackSynchro;
 
                         // Blocks up to cc.Timeout seconds; localRes and localResult are filled
                         // inside the callback.
-                        SynchronousCall(interfaceName, methodName, cc.Timeout, f, exceptionCallback, args);
+                        SynchronousCall(interfaceName, methodName, cc.Timeout, finishedCallbackSynchro, exceptionCallback, args);
                     }
                     result = localResult;
                 }

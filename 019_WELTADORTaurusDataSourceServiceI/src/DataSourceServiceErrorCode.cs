@@ -45,9 +45,7 @@ namespace WELTADOR.Taurus.DataSourceService.Interface
 			if (classType == null)
 			{
 				MethodBase methodBase = MethodInfo.GetCurrentMethod();
-				Type type = methodBase.ReflectedType;
-
-				classType = type;
+				classType = methodBase.ReflectedType;
 			}
 
 			return ErrorCode.GetAbsoluteErrorNumber(classType.Name, errorCode);
