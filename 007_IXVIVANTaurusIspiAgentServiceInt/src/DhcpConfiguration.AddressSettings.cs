@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
 namespace IXVIVAN.Taurus.IspiAgentService.Interface {
-	// Zweiter Teil von DhcpConfiguration (DhcpConfiguration.cs trägt die Attribute der Klasse).
+	// Adressbereich, Adresspools, Gateway, Lease und Reservierungen von DhcpConfiguration; die Attribute der Klasse stehen in DhcpConfiguration.cs.
 	public partial class DhcpConfiguration : Configuration {
 		private bool enabledField;
 		private string ipRangeNameField;
