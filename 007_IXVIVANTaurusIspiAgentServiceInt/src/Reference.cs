@@ -469,10 +469,8 @@ using System.Collections.Generic;
 
     public static class Converter {
 
-        public static ListEntry ConvertDevStateExToListEntry(DeviceStateEx devi) {
-            ListEntry e = ConvertListEntryExToListEntry(devi.listEntryEx);
-
-            return e;
+        public static ListEntry ConvertDevStateExToListEntry(DeviceStateEx deviceState) {
+            return ConvertListEntryExToListEntry(deviceState.listEntryEx);
         }
 
         public static DeviceEx ConvertToDeviceEx(DeviceInformation dev) {
@@ -494,10 +492,10 @@ using System.Collections.Generic;
             back.vin = dev.vin;
             return back;
         }
-        public static Interface.Channel[] ConvertChannels(Channel[] channel) {
+        public static Interface.Channel[] ConvertChannels(Channel[] channels) {
             List<Interface.Channel> back = new List<Interface.Channel>();
-            if (channel != null) {
-                foreach (Channel c in channel) {
+            if (channels != null) {
+                foreach (Channel c in channels) {
                     if (c != null) {
                         Interface.Channel e = new Interface.Channel();
                         e.active = c.active;
@@ -538,7 +536,7 @@ using System.Collections.Generic;
 
         public static ListEntry ConvertListEntryExToListEntry(ListEntryEx entry) {
             return new ListEntry {
-                connection = ConvertConnectionTypeExToConnextionType1(entry.connectionEx),
+                connection = ConvertConnectionTypeExToConnectionType1(entry.connectionEx),
                 device = ConvertDeviceExToDevice1(entry.deviceEx),
                 session = entry.session,
                 state = entry.state
@@ -586,7 +584,7 @@ using System.Collections.Generic;
         return entry;
     }
 
-    public static ConnectionType1 ConvertConnectionTypeExToConnextionType1(ConnectionTypeEx connection) {
+    public static ConnectionType1 ConvertConnectionTypeExToConnectionType1(ConnectionTypeEx connection) {
         return new ConnectionType1 { 
 ip = connection.ip, 
 lastBeat = connection.lastBeat, 
