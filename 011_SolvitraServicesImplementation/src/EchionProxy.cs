@@ -25,9 +25,9 @@ namespace Solvitra.Services.Implementation
 
         #region Private.
 
-        private object m_SyncObj1 = new object();
-        private object m_SyncObj2 = new object();
-        private object m_SyncObj3 = new object();
+        private object m_VoltagesLock = new object();
+        private object m_ChannelsLock = new object();
+        private object m_VciInfoLock = new object();
 
         private const string VoltageBatteryKey = "BatteryVoltage";
         private const string VoltageIgnitionKey = "IgnitionVoltage";
@@ -196,7 +196,7 @@ namespace Solvitra.Services.Implementation
                 }
 
               
-                lock (m_SyncObj1)
+                lock (m_VoltagesLock)
                 {
                     if (!AreNonEqualVoltages(m_Voltages, voltages))
                     {
@@ -224,8 +224,6 @@ namespace Solvitra.Services.Implementation
         {
             LocalLogger.Enter(String.Empty, new object[] { channels });
 
-            List<SolvitraChannelDescriptorDO> toReturn;
-
             if (m_OpMode == OperationMode.UseDataProcurement)
             {
                 if (channels == null)
@@ -242,7 +240,7 @@ namespace Solvitra.Services.Implementation
                     channels.Add(cd);
                 }
 
-                lock (m_SyncObj2)
+                lock (m_ChannelsLock)
                 {
                     if (!AreEqualChannels(m_Channels, channels))
                     {
@@ -252,8 +250,7 @@ namespace Solvitra.Services.Implementation
                     m_Channels = new List<SolvitraChannelDescriptorDO>(channels);
                 }
 
-                toReturn = channels;
-                LocalLogger.Leave(new LoggableComplexType<List<SolvitraChannelDescriptorDO>>(toReturn).ToString(), String.Empty, new object[] { channels });
+                LocalLogger.Leave(new LoggableComplexType<List<SolvitraChannelDescriptorDO>>(channels).ToString(), String.Empty, new object[] { channels });
                 return;
             }
 
@@ -330,7 +327,7 @@ namespace Solvitra.Services.Implementation
                     }
                 }
 
-                lock (m_SyncObj3)
+                lock (m_VciInfoLock)
                 {
                     if (!AreEqualVciInfo(m_VciInfo, vciInfo))
                     {

@@ -40,8 +40,7 @@ namespace Solvitra.Services.Implementation
         public virtual List<Dictionary<string, object>> fasttrackExecuteJob(string service, string method, Dictionary<string, object> input)
         {
             // delegate the call to the implementation of the Service Caller
-            List<Dictionary<string, object>> result = ServiceCaller.fasttrackExecuteJob(service, method, input) as List<Dictionary<string, object>>;
-            return result;
+            return ServiceCaller.fasttrackExecuteJob(service, method, input);
         }
 
         /// <summary>

@@ -102,8 +102,7 @@ namespace Solvitra.Services.Implementation
                             {
                                 iPAddress = "";
                             }
-                            string alt = iPAddress;
-                            str = str + "[" + num + "] " + string.Format("handle={0}", current.Handle) + " ip=" + alt + " serverPort=" + port;
+                            str = str + "[" + num + "] " + string.Format("handle={0}", current.Handle) + " ip=" + iPAddress + " serverPort=" + port;
                             Console.WriteLine(str);
                         }
                     }
@@ -671,15 +670,15 @@ namespace Solvitra.Services.Implementation
                 dtcList = new List<SolvitraDtcDO>();
             }
 
-            foreach (Dictionary<string, object> jobe in jobResultsList)
+            foreach (Dictionary<string, object> jobResult in jobResultsList)
             {
                 SolvitraDtcDO dtc = new SolvitraDtcDO();
 
-                foreach (string key in jobe.Keys)
+                foreach (string key in jobResult.Keys)
                 {
                     try
                     {
-                        object temp = jobe[key];
+                        object temp = jobResult[key];
                         string value = temp !=null ? temp.ToString() : "";
 
                         dtc[key] = new SolvitraStringDO(value);
@@ -842,9 +841,9 @@ namespace Solvitra.Services.Implementation
             }
             else if (aResourceID.Contains("channel"))
             {
-                SolvitraEcuFunctionParameter tempciuFunctionParameter = aInParameters.Find(p => {return p.Name == "Channel";});
-                aEcuAddress = tempciuFunctionParameter.Value as string;
-                aInParameters.Remove(tempciuFunctionParameter);
+                SolvitraEcuFunctionParameter channelParameter = aInParameters.Find(p => {return p.Name == "Channel";});
+                aEcuAddress = channelParameter.Value as string;
+                aInParameters.Remove(channelParameter);
             }
 
             Dictionary<string, object> inParameters = new Dictionary<string, object>();
@@ -887,7 +886,7 @@ namespace Solvitra.Services.Implementation
                         continue;
                     }
 
-                    SolvitraEcuFunctionParameter ecuFunctionParameter = suckParameter(asamParameter);
+                    SolvitraEcuFunctionParameter ecuFunctionParameter = ConvertToSolvitraEcuFunctionParameter(asamParameter);
 
                     item[keyValuePair.Key] = ecuFunctionParameter;
 
@@ -908,7 +907,7 @@ namespace Solvitra.Services.Implementation
 
         #endregion
 
-        #region Health energy generator
+        #region Additional info
 
         /// <summary>
         /// Retrieves an additional information for the hybrid vehicles.
@@ -1320,7 +1319,7 @@ namespace Solvitra.Services.Implementation
         /// </summary>
         /// <param name="asamParameter">asam parameter object</param>
         /// <returns>ecu function parameter object</returns>
-        private SolvitraEcuFunctionParameter suckParameter(FasttrackDataModel.AsamParameterDO asamParameter)
+        private SolvitraEcuFunctionParameter ConvertToSolvitraEcuFunctionParameter(FasttrackDataModel.AsamParameterDO asamParameter)
         {
             if (asamParameter == null)
                 throw new ArgumentNullException("asamParameter");
@@ -1335,7 +1334,7 @@ namespace Solvitra.Services.Implementation
                 List<SolvitraEcuFunctionParameter> children = new List<SolvitraEcuFunctionParameter>();
                 foreach (FasttrackDataModel.AsamParameterDO child in asamParameter)
                 {
-                    children.Add(suckParameter(child));
+                    children.Add(ConvertToSolvitraEcuFunctionParameter(child));
                 }
                 result = new SolvitraEcuFunctionParameter(asamParameter.Name, asamParameter.AsamDataType, children);
             }

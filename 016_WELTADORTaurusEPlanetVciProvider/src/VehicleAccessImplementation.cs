@@ -17,9 +17,9 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         #region Konstanten
         private const int GETDEVICESTATESLEEPINMS = 5000;
         private const int MAXREFRESHTIMEOUTINSEC = 120;
-        #endregion members
+        #endregion Konstanten
 
-        #region Epsilon
+        #region Members
         private ThreadSafeType<String> id = new ThreadSafeType<string>();
         private ThreadSafeType<Int64> handle = new ThreadSafeType<Int64>();
         private ThreadSafeType<String> name = new ThreadSafeType<string>();
@@ -36,7 +36,7 @@ namespace WELTADOR.Taurus.EPlanetVciProvider.Implementation
         private ThreadSafeType<IVehicleAccessSessionInfo> session = new ThreadSafeType<IVehicleAccessSessionInfo>();
         private readonly object allocateLock = new object();
 
-        #endregion Epsilon
+        #endregion Members
 
         public VehicleAccessImplementation(IDataProcurementProvider prov, IDataProcurementCache cache) : base(prov, cache) { }
 

@@ -8,7 +8,7 @@ namespace Solvitra.Services.DataExchange
         /// <summary>
         /// Always returns null, whatever type is passed; callers must handle null.
         /// </summary>
-        public static IDataExchangeHandler CreateHandler(Type @as)
+        public static IDataExchangeHandler CreateHandler(Type type)
         {
             return null;
         }
