@@ -62,7 +62,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         private const String FILENAME_PASSTHRUD_INI = "PassThruD.ini";
 
         // Die Section in der PassThruD.ini, in der die PTT-DLL eingetragen sein muss.
-        private const String SECTIONY_IN_PASSTHRUD_INI = "PassThru";
+        private const String SECTION_IN_PASSTHRUD_INI = "PassThru";
 
         // Der Schlüsselname im Abschnitt UND in der PassThruD.ini für den PTT-Treiber.
         private const String KEY_IN_PASSTHRUD_INI_DLL = "PttDevice";
@@ -352,12 +352,12 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         internal static bool FindPttInRegistry(String pttName, String pttLibPath, out String omsLibPath)
         {
             omsLibPath = null;
-            String pttdDirectory = null;
+            String omsDllPath = null;
 
             //
             // (1) Der Pfad ist bereits im Pfad enthalten.
             //
-            if (String.IsNullOrEmpty(pttdDirectory))
+            if (String.IsNullOrEmpty(omsDllPath))
             {
                 try
                 {
@@ -369,12 +369,11 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                         {
                             // An empty PATH entry, such as the one after a trailing ';', combines
                             // to the bare file name, so File.Exists then tests the current
-                            // directory. Despite its name, pttdDirectory holds the full DLL path
-                            // here, not a folder.
+                            // directory.
                             String pttdFilePath = Path.Combine(p, FILENAME_OMS_DLL);
                             if (!String.IsNullOrEmpty(pttdFilePath) && File.Exists(pttdFilePath))
                             {
-                                pttdDirectory = pttdFilePath;
+                                omsDllPath = pttdFilePath;
                                 break;
                             }
                         }
@@ -384,7 +383,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                 catch (Exception ex)
                 {
                     // An exception here, for example from invalid characters in a PATH entry, ends
-                    // step 1 and leaves pttdDirectory null, so the registry lookup in step 2 still
+                    // step 1 and leaves omsDllPath null, so the registry lookup in step 2 still
                     // runs.
                     LocalLogger.Catch(ex);
                 }
@@ -393,7 +392,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             //
             // (2) Der Pfad ist in der Registry, über die ProgID.
             //
-            if (String.IsNullOrEmpty(pttdDirectory))
+            if (String.IsNullOrEmpty(omsDllPath))
             {
                 Guid guid = Guid.Empty;
                 try
@@ -435,7 +434,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                                 }
                                 if (!String.IsNullOrEmpty(pttdFilenameTemp) && File.Exists(pttdFilenameTemp))
                                 {
-                                    pttdDirectory = pttdFilenameTemp;
+                                    omsDllPath = pttdFilenameTemp;
                                     break;
                                 }
                             }
@@ -447,19 +446,19 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                         }
                     }
 
-                    if (String.IsNullOrEmpty(pttdDirectory))
+                    if (String.IsNullOrEmpty(omsDllPath))
                     {
                         return false;
                     }
                     // Only the registered server's folder is used. PtdjOMS.dll is expected to sit
                     // beside it, and step 3 checks that it exists.
-                    pttdDirectory = Path.GetDirectoryName(pttdDirectory);
+                    omsDllPath = Path.GetDirectoryName(omsDllPath);
 
-                    pttdDirectory = Path.Combine(pttdDirectory, FILENAME_OMS_DLL);
+                    omsDllPath = Path.Combine(omsDllPath, FILENAME_OMS_DLL);
                 }
                 catch (Exception ex)
                 {
-                    // After a logged exception pttdDirectory may still be null, and step 3 then
+                    // After a logged exception omsDllPath may still be null, and step 3 then
                     // returns false.
                     LocalLogger.Catch(ex);
                 }
@@ -471,11 +470,11 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             //
             try
             {
-                if (String.IsNullOrEmpty(pttdDirectory) || !File.Exists(pttdDirectory))
+                if (String.IsNullOrEmpty(omsDllPath) || !File.Exists(omsDllPath))
                 {
                     return false;
                 }
-                String pttdFolder = Path.GetDirectoryName(pttdDirectory);
+                String pttdFolder = Path.GetDirectoryName(omsDllPath);
 
                 // "c:\ifsallinone\PtdjOMS.dll" => "c:\ifsallinone\"
 
@@ -487,7 +486,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
 
                 IniFile pttdIni = new IniFile(pttdIniFilename);
 
-                var section = pttdIni[SECTIONY_IN_PASSTHRUD_INI];
+                var section = pttdIni[SECTION_IN_PASSTHRUD_INI];
                 String pttdName = section[KEY_IN_PASSTHRUD_INI_DLL];
 
                 // The comparison is ordinal, so the name must match the INI entry exactly,
@@ -498,7 +497,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                     return false;
                 }
                 // omsLibPath receives the full path of PtdjOMS.dll, not the folder.
-                omsLibPath = pttdDirectory;
+                omsLibPath = omsDllPath;
                 return true;
             }
             catch (Exception ex)

@@ -34,10 +34,10 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
       /// <param name="deviceID">Device Control Device Id (<see cref="PassThruOpen"/>).</param>
       /// <param name="protocolId">Protocol Beispiel: <list type="bullet"><item>CAN=5</item><item>ISO15765=6</item></list>.</param>
       /// <param name="flags">Flags Beispiel: <list type="bullet"><item>SIX_BIT_CAN_ID=0x00000010</item><item>PART_OF_MSG=0x00000400</item><item>ISO15765 = 6.</item></list></param>
-      /// <param name="count">Baud Rate Beispiel: <list type="bullet"><item>500000'er</item><item>250000'er</item><item>125000'er</item></list></param>
+      /// <param name="baudRate">Baud Rate Beispiel: <list type="bullet"><item>500000'er</item><item>250000'er</item><item>125000'er</item></list></param>
       /// <param name="channelID">Channel Id</param>
       /// <returns>Funktionsaufruf erfolgreich</returns>
-      private delegate int PassThruConnect(uint deviceID, uint protocolId, uint flags, uint count, ref uint channelID);
+      private delegate int PassThruConnect(uint deviceID, uint protocolId, uint flags, uint baudRate, ref uint channelID);
 
       /// <summary>
       /// Delegate Definition der erwarteten PassThruDisconnect Funktion.
@@ -520,7 +520,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
 
             // Any listener on this port number counts as occupied, whatever local address it is
             // bound to.
-            if (Array.Exists(tcpListenerConnections, diep => diep.Port == port))
+            if (Array.Exists(tcpListenerConnections, endPoint => endPoint.Port == port))
             {
                return false;
             }
@@ -699,8 +699,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
       /// <returns>true wenn ein Gerät gefunden wurde ansonsten false.</returns>
       public bool TryGetPassThruDevice(out IVehicleAccess access)
       {
-         string myPath = sourceFilePath;
-         LocalLogger.Enter(myPath);
+         LocalLogger.Enter(sourceFilePath);
          access = null;
          bool result = false;
 
@@ -730,7 +729,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
          }
 
          access = this.device;
-         LocalLogger.Leave(result, myPath);
+         LocalLogger.Leave(result, sourceFilePath);
          return result;
       }
 

@@ -31,8 +31,8 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
 
         public enum RegistryRights
         {
-            ReadKey = 131097, // KEY_READ
-            WriteKey = 131078 // KEY_WRITE
+            ReadKey = KEY_READ,
+            WriteKey = KEY_WRITE
         }
 
         // Application and operating system:
@@ -125,14 +125,14 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                 return null;
 
             // Access is either read or write, never both. Writable keys get KEY_WRITE rights only.
-            int samDesired2 = (int)RegistryRights.ReadKey;
+            int samDesired = (int)RegistryRights.ReadKey;
             if (writable)
-                samDesired2 = (int)RegistryRights.WriteKey;
+                samDesired = (int)RegistryRights.WriteKey;
 
 
             IntPtr hKeyOpened;
             // A nonzero return is a Win32 error code.
-            int ret = RegOpenKeyEx(_getRegistryKeyHandle(parentKey), subKeyName, 0, samDesired2 | (int)options, out hKeyOpened);
+            int ret = RegOpenKeyEx(_getRegistryKeyHandle(parentKey), subKeyName, 0, samDesired | (int)options, out hKeyOpened);
              
             if (ret != 0)
             {
@@ -145,8 +145,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             }
 
             // The new RegistryKey owns the handle, so disposing it closes the key.
-            var regKey = _pointerToRegistryKey(hKeyOpened, writable, true);
-            return regKey;
+            return _pointerToRegistryKey(hKeyOpened, writable, true);
         }
 
         /// <summary>
@@ -189,9 +188,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
             Type registryKeyType = typeof(RegistryKey);
             Type[] registryKeyConstructorTypes = new[] { safeRegistryHandleType, typeof(bool) };
             ConstructorInfo registryKeyConstructor = registryKeyType.GetConstructor(privateConstructors, null, registryKeyConstructorTypes, null);
-            RegistryKey result = (RegistryKey)registryKeyConstructor.Invoke(new object[] { safeHandle, writable });
-
-            return result;
+            return (RegistryKey)registryKeyConstructor.Invoke(new object[] { safeHandle, writable });
         }
 
 
@@ -240,8 +237,8 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE").OpenSubKey(@"Microsoft").OpenSubKey(@"Windows NT").OpenSubKey(@"CurrentVersion");
             // A missing value counts as empty, which triggers the 64-bit retry.
-            string builder = (string)key.GetValue("ProductId") ?? string.Empty;
-            if (builder == string.Empty)
+            string productId = (string)key.GetValue("ProductId") ?? string.Empty;
+            if (productId == string.Empty)
             {
                 var softwareKey = _openSubKey(Registry.LocalMachine,
                    @"SOFTWARE",
@@ -263,10 +260,10 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
                   false,
                   RegWow64Options.KEY_WOW64_64KEY,
                   false);
-                builder = (string)key.GetValue("ProductId") ?? string.Empty;
+                productId = (string)key.GetValue("ProductId") ?? string.Empty;
             }
 
-            return builder;
+            return productId;
         }
 
         /// <summary>
@@ -275,8 +272,7 @@ namespace WELTADOR.Taurus.PassThruDeviceProvider.Implementation
         /// </summary>
         public static string TestReadRegKey()
         {
-            string result = ReadRegKey(RegWin32ApiAccess.HKEY_LOCAL_MACHINE, @"SOFTWARE\PassThruSupport.04.04\WELTADOR Virgo Fahrzeugzugang PassThru", "FunctionLibrary");
-            return result;
+            return ReadRegKey(RegWin32ApiAccess.HKEY_LOCAL_MACHINE, @"SOFTWARE\PassThruSupport.04.04\WELTADOR Virgo Fahrzeugzugang PassThru", "FunctionLibrary");
         }
 
     }
