@@ -124,8 +124,7 @@ namespace WELTADOR.Aeneas.Vehicle.Interface
             {
                 string str = string.Join(",", Array.ConvertAll<VehiclePChannelInfo, string>(m_pchannels ?? new VehiclePChannelInfo[0], (VehiclePChannelInfo pchannel) => { return pchannel.ToString(); }));
                 // The doubled braces in the format string produce literal braces.
-                string result = string.Format("{0}[PChannels={{{1}}}]", m_vciType, str);
-                return result;
+                return string.Format("{0}[PChannels={{{1}}}]", m_vciType, str);
             }
             else
             {

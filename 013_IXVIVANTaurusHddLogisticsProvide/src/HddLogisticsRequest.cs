@@ -135,7 +135,7 @@ namespace IXVIVAN.Taurus.HddLogisticsProvider.Implementation
     private string SoapRequest(string url, string method, string xmlRequest, string soapAction)
     {
       string result=null;
-      string hddServiceErrorMsg=null;
+      string responseText=null;
       if(url==null) {url="";}
       url=url.Trim();
       if(xmlRequest==null) {xmlRequest="";}
@@ -176,7 +176,7 @@ namespace IXVIVAN.Taurus.HddLogisticsProvider.Implementation
         httpWebResponse=httpWebRequest.GetResponse();
         requestStream=httpWebResponse.GetResponseStream();
         responseStreamReader=new StreamReader(requestStream); 
-        hddServiceErrorMsg=responseStreamReader.ReadToEnd();
+        responseText=responseStreamReader.ReadToEnd();
       }
       catch(WebException wex)
       {
@@ -189,8 +189,8 @@ namespace IXVIVAN.Taurus.HddLogisticsProvider.Implementation
         if(responseStreamReader!=null) responseStreamReader.Close();
         if(httpWebResponse!=null) httpWebResponse.Close();
       }
-      hddServiceErrorMsg=RemoveNamespacesFromResponse(hddServiceErrorMsg);
-      return hddServiceErrorMsg;
+      responseText=RemoveNamespacesFromResponse(responseText);
+      return responseText;
     }
     
     

@@ -901,13 +901,13 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
                     throw new InvalidOperationException(String.Format(CultureInfo.InvariantCulture, "Konnte keine Bordnetzgeneration für BRV {0} ermitteln", modelSeriesGroup));
                 }
 
-                var setGroups = new List<string>();
+                var vehicleGenerations = new List<string>();
                 foreach (XmlAttribute group in nodes)
                 {
-                    setGroups.Add(group.Value);
+                    vehicleGenerations.Add(group.Value);
                 }
 
-                LocalLogger.Log(LogLevel.Info, String.Format(CultureInfo.InvariantCulture, "Bordnetzgeneration(en) {0} für BRV {1} ermittelt", String.Join(", ", setGroups.ToArray()), modelSeriesGroup), "OperationPoolDataTransfer\\OperationPoolDataTransfer.cs", new object[] { contracts, modelSeriesGroup }, "ReadExtraModelSeriesGroups", "OperationPoolDataTransfer");
+                LocalLogger.Log(LogLevel.Info, String.Format(CultureInfo.InvariantCulture, "Bordnetzgeneration(en) {0} für BRV {1} ermittelt", String.Join(", ", vehicleGenerations.ToArray()), modelSeriesGroup), "OperationPoolDataTransfer\\OperationPoolDataTransfer.cs", new object[] { contracts, modelSeriesGroup }, "ReadExtraModelSeriesGroups", "OperationPoolDataTransfer");
 
                 // Alle Verträge durchlaufen und die Händler-BNGs heraussuchen
                 foreach (var contract in contracts)
@@ -919,10 +919,10 @@ namespace IXVIVAN.Taurus.OperationPools.DataTransfer
                         continue;
                     }
 
-                    foreach (var setGroup in setGroups)
+                    foreach (var vehicleGeneration in vehicleGenerations)
                     {
                         // die BNGs zu der aktuellen BN ermitteln
-                        var seriesXpath = String.Format(CultureInfo.InvariantCulture, "/modelSeriesGroupContractMapping/brand[@name='{0}']/product[@name='{1}']/vehicleGeneration[@name='{2}']//modelSeriesGroup", contract.Brand, contract.Product, setGroup);
+                        var seriesXpath = String.Format(CultureInfo.InvariantCulture, "/modelSeriesGroupContractMapping/brand[@name='{0}']/product[@name='{1}']/vehicleGeneration[@name='{2}']//modelSeriesGroup", contract.Brand, contract.Product, vehicleGeneration);
                         var seriesNodes = doc.SelectNodes(seriesXpath, namespaceManager);
 
                         foreach (XmlElement group in seriesNodes)

@@ -213,7 +213,7 @@ namespace WELTADOR.Taurus.WebServiceProvider.Implementation
                     // A search replaces all earlier entries, including ones registered through
                     // "uri". Ids from earlier calls then become unknown to GetProperties and
                     // Query.
-                    using (var WriteLock = idDict.ReaderLock()) {
+                    using (idDict.ReaderLock()) {
                         idDict.Clear();
                         foreach (var data in foundData) {
                             ids.Add(data.DirectoryServiceInformation.Uri);
@@ -301,7 +301,7 @@ namespace WELTADOR.Taurus.WebServiceProvider.Implementation
             ErrorCode result = ErrorCode.Invalid;
 		    response = string.Empty;
             try {
-                var foundData = new WebServiceBackendRequestDO();
+                var requestData = new WebServiceBackendRequestDO();
                 IWebServiceBackendFoundData serviceDO;
                 // Ids are only known after a GetDataSources call that registered them.
                 if (!idDict.TryGetValue(id, out serviceDO)) {
@@ -310,39 +310,39 @@ namespace WELTADOR.Taurus.WebServiceProvider.Implementation
                 if (!filter.ContainsKey("TEMPLATE")) {
                     throw new ArgumentException("Filter beinhalten keinen 'TEMPLATE'", "filter");
                 }
-                foundData.RequestTemplateName = filter["TEMPLATE"];
+                requestData.RequestTemplateName = filter["TEMPLATE"];
                 // GetRequestTemplatePath rejects any TEMPLATE value that resolves outside the
                 // RequestTemplates folder, such as "..\x.xml" or an absolute path, before the file
                 // is read.
-                string requestTemplate = File.ReadAllText(GetRequestTemplatePath(Path.Combine(webServicesDir, "RequestTemplates"), foundData.RequestTemplateName));
+                string requestTemplate = File.ReadAllText(GetRequestTemplatePath(Path.Combine(webServicesDir, "RequestTemplates"), requestData.RequestTemplateName));
                 string request = ReplacePlaceholders(requestTemplate, filter);
 
                 if (filter.ContainsKey("SOAPACTION")) {
-                    foundData.SoapAction = filter["SOAPACTION"];
+                    requestData.SoapAction = filter["SOAPACTION"];
                 } else {
                     // The action is read from the filled request, so it reflects placeholders
                     // already replaced.
-                    foundData.SoapAction = ReadSoapActionFromRequest(request);
+                    requestData.SoapAction = ReadSoapActionFromRequest(request);
                 }
                 if (filter.ContainsKey("REQUESTTIMEOUT")) {
                     // Seconds as an invariant integer, e.g. "600" gives ten minutes. Text that is
                     // not a number, or is out of int range, ends in the outer catch with an empty
                     // response.
-                    foundData.Timeout = TimeSpan.FromSeconds(int.Parse(filter["REQUESTTIMEOUT"], CultureInfo.InvariantCulture));
+                    requestData.Timeout = TimeSpan.FromSeconds(int.Parse(filter["REQUESTTIMEOUT"], CultureInfo.InvariantCulture));
                 }
-                foundData.Uri = new Uri(serviceDO.DirectoryServiceInformation.Uri);
-                foundData.Credentials = (IUserCredentials) serviceDO.Credentials.Clone();
-                foundData.XmlRequest = request;
+                requestData.Uri = new Uri(serviceDO.DirectoryServiceInformation.Uri);
+                requestData.Credentials = (IUserCredentials) serviceDO.Credentials.Clone();
+                requestData.XmlRequest = request;
                 // A certificate is requested only for https. It may still be null when no secure
                 // connection info is available.
-                if (foundData.Uri.Scheme == Uri.UriSchemeHttps) {
-                    foundData.X509Certificate = GetCertificate();
+                if (requestData.Uri.Scheme == Uri.UriSchemeHttps) {
+                    requestData.X509Certificate = GetCertificate();
                 }
-                Log(LogLevel.INFORMATION, "XML-Anfrage:\r\n" + foundData.XmlRequest, GetSourceREF("WebServiceProvider\\WebServiceDataSourceImplementation.cs"), new object[] { id, filter });
+                Log(LogLevel.INFORMATION, "XML-Anfrage:\r\n" + requestData.XmlRequest, GetSourceREF("WebServiceProvider\\WebServiceDataSourceImplementation.cs"), new object[] { id, filter });
                 // Only WebException is handled here. Any other failure reaches the outer catch and
                 // leaves the response empty.
                 try {
-                    response = backendImplementation.ExecuteRequest(foundData);
+                    response = backendImplementation.ExecuteRequest(requestData);
                     result = ErrorCode.OK;
                 } catch (WebException ex) {
                     Catch(ex, GetSourceREF("WebServiceProvider\\WebServiceDataSourceImplementation.cs"), new object[] {id, filter});
