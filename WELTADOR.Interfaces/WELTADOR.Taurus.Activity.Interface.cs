@@ -3,7 +3,7 @@ namespace WELTADOR.Taurus.Activity.Interface
     #region Interfaces
 
     /// <summary>
-    /// Eine Aktivität, wie der Aktivitätsdienst sie führt. 011 bindet den Namensraum ein, ruft
+    /// Eine Aktivität, wie der Aktivitätsdienst sie führt. Solvitra.Services.Implementation bindet den Namensraum ein, ruft
     /// aber keines seiner Mitglieder.
     /// </summary>
     public interface IActivity

@@ -10,7 +10,7 @@ using WELTADOR.Taurus.OperationPool.Interface;
 namespace OperationPoolDataTransferExample
 {
     /// <summary>
-    /// Example for 015: does the workflow host's part. It creates OperationPoolDataTransfer with
+    /// Example for IXVIVAN.Taurus.OperationPools.DataTransfer: does the workflow host's part. It creates OperationPoolDataTransfer with
     /// plain host objects, runs the operations named on the command line and prints each result
     /// and the pool's data values; the data administration prints each change the pool reports.
     /// </summary>

@@ -11,7 +11,7 @@ using Solvitra.Services.Interface;
 namespace SolvitraServicesExample
 {
     /// <summary>
-    /// Example for 011: does the host's part. It creates the service factory, gets the service of
+    /// Example for Solvitra.Services.Implementation: does the host's part. It creates the service factory, gets the service of
     /// the FDType on the given channel, runs the named calls, prints their results and ends the
     /// service.
     /// </summary>

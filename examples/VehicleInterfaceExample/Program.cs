@@ -5,7 +5,7 @@ using WELTADOR.Aeneas.Vehicle.Interface;
 namespace VehicleInterfaceExample
 {
     /// <summary>
-    /// Example for 008: parses a vehicle address and vehicle info, builds a UDS telegram and opens
+    /// Example for WELTADOR.Aeneas.Vehicle.Interface: parses a vehicle address and vehicle info, builds a UDS telegram and opens
     /// and closes a connection through the vehicle communication stack.
     /// </summary>
     public static class Program

@@ -1,9 +1,9 @@
-// Stand-in for the ISPI agent's SOAP service (IspiAgentService v2), which the WsmProvider (003)
-// reaches through its agent backend (012) at http://localhost:23006/services/IspiAgentService/v2.
+// Stand-in for the ISPI agent's SOAP service (IspiAgentService v2), which the WsmProvider
+// reaches through its agent backend at http://localhost:23006/services/IspiAgentService/v2.
 // The agent is a server that manages the workshop's machines and vehicle accesses; this plain
-// stand-in only answers the operations 003 calls, in the wire format that 012's attributes and
-// 007's beans give (SOAP 1.1, document/literal wrapped). It reads that format with the backend's
-// own XmlSerializer mappings, so it matches 012 exactly.
+// stand-in only answers the operations the WsmProvider calls, in the wire format that the
+// backend's attributes and the agent beans give (SOAP 1.1, document/literal wrapped). It reads
+// that format with the backend's own XmlSerializer mappings, so it matches the backend exactly.
 //
 // Data under stubs/data/agent/: "<operation>.xml" holds the answer of an operation as its
 // <operationResponse> element; it is read on every call, so edits show at once. Shares

@@ -1,4 +1,4 @@
-// Stand-in for the data transfer service (DTS) that 015's transfer client reaches through
+// Stand-in for the data transfer service (DTS) that the data transfer pool's client reaches through
 // DataTransferFactory (setting DataTransferServiceUrl, tcp://127.0.0.1:11030/DataTransferService).
 // It serves the bundles under stubs/data/DataTransfer/<category>/<bundle>/: GetData copies their
 // files to <temp>/DataTransfer/ in steps at the pace of bytesPerSecond.txt, reporting progress to

@@ -1,4 +1,4 @@
-// Stand-ins for the three HTTP endpoints that 013's HddLogisticsProvider talks to (addresses in its
+// Stand-ins for the three HTTP endpoints that the HddLogisticsProvider talks to (addresses in its
 // cfg\HddLogisticsProviderConfig.xml):
 //   HddLookup   - the vehicle maker's HDD lookup SOAP service (port 23110): answers the operation
 //                 named by SOAPAction with the HDDs of stubs/data/HddLookup/hdds.xml whose

@@ -1,5 +1,5 @@
 // Stand-in for the Pythia TDS server of this machine: the directory server that the Pythia
-// provider (022) and the VCI provider (006) reach over .NET Remoting at tcp://localhost:11010/TDSServer.
+// provider and the VCI provider reach over .NET Remoting at tcp://localhost:11010/TDSServer.
 // It keeps the registered services in memory. It also stands in for the remote vehicle access
 // devices (VCIs) that such a directory lists: it publishes each device of
 // stubs/data/TDSServer/VirgoAccess.xml on the same channel and registers it with its tcp:// URI.

@@ -1,6 +1,6 @@
 // Stand-in for the ePlanet VehicleSupplier, the vehicle supplier (VCP) that reports the vehicles it
-// holds connections to; 016's EPlanetFactory reaches it over .NET Remoting (tcp, port 20100, object
-// VehicleSupplier, 008's IVehicleConnection). It has no vehicle: on each call it reports the
+// holds connections to; the ePlanet provider's EPlanetFactory reaches it over .NET Remoting (tcp, port 20100, object
+// VehicleSupplier, the vehicle interface's IVehicleConnection). It has no vehicle: on each call it reports the
 // connections listed in vehiclesupplier/connections.xml of its data folder.
 using System;
 using System.Collections.Generic;

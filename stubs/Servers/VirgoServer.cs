@@ -1,8 +1,8 @@
 // Stand-in for the IVM connector service of a Virgo vehicle access (a VCI), which the WsmProvider
-// (003) reaches with 007's IVMConnector client at http://<ipAddress>:<port><urlPath> of its
+// reaches with the agent beans' IVMConnector client at http://<ipAddress>:<port><urlPath> of its
 // VirgoAccessList.xml and VirgoAccessProviderConfig.xml; it answers on the port and path of the
 // shipped VirgoAccessProviderConfig.xml (bin/IXVIVAN/DataProcurement/cfg/). A VCI is a device: this
-// plain stand-in is one device that answers the three operations 003 calls. getDeviceInformation
+// plain stand-in is one device that answers the three operations the WsmProvider calls. getDeviceInformation
 // answers the device of stubs/data/virgo/getDeviceInformation.xml, read once at start;
 // reserveDevice reserves it for one handle at a time (owner and state change), releaseDevice with
 // that handle frees it.

@@ -1,4 +1,4 @@
-// Stand-in for a SOAP web service that the WebService provider (021) finds in the directory and
+// Stand-in for a SOAP web service that the WebService provider finds in the directory and
 // queries: the vehicle maker's part information service (port 23120, path /PartInfoService). At
 // start it registers itself in the Pythia TDS server (stand-in TDSServer, started before it: the
 // servers of one process start in the order of their names) under the service name

@@ -1,5 +1,5 @@
 // Stand-in for WELTADOR.Aeneas.VehicleCommunication.dll, the vehicle communication stack that
-// talks to a diagnostic device and is not rebuilt here. 008's VehicleCommunicationFactory loads
+// talks to a diagnostic device and is not rebuilt here. The vehicle interface's VehicleCommunicationFactory loads
 // it by reflection. This stand-in has no device: it only keeps track of opened connections.
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace WELTADOR.Aeneas.VehicleCommunication
 
         /// <summary>
         /// Geöffnete Verbindungen mit ihrem Gerätetyp. Der Schlüssel ist die Cookie-Instanz selbst,
-        /// da deren Setter nur in 008 erreichbar sind.
+        /// da deren Setter nur in WELTADOR.Aeneas.Vehicle.Interface erreichbar sind.
         /// </summary>
         private readonly Dictionary<ConnectionCookieDO, string> m_connections = new Dictionary<ConnectionCookieDO, string>();
         #endregion

@@ -13,7 +13,7 @@ using DeviceInformation = IXVIVAN.Taurus.IspiAgentService.IIvmConnector.DeviceIn
 namespace Program.Tests
 {
     /// <summary>
-    /// The agent contracts (007) and the agent backend (012) as the WsmProvider uses them.
+    /// The agent contracts and the agent backend as the WsmProvider uses them.
     /// </summary>
     public class AgentTests
     {

@@ -18,9 +18,9 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The cache of the Procurement plugin (010) in the started program: its execution modes, its
+    /// The cache of the Procurement plugin in the started program: its execution modes, its
     /// persistence, the admin on the IPC channel, the SOAP admin and the slowdown profile, driven
-    /// through the HddLogistics provider (013) and the Pythia provider (022).
+    /// through the HddLogistics provider and the Pythia provider.
     /// </summary>
     public class CacheTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The DataEmulator (005): preset values from DataProcurement\cfg\DataEmulator.xml written into
+    /// The DataEmulator: preset values from DataProcurement\cfg\DataEmulator.xml written into
     /// the result of GetDealerInfo.
     /// </summary>
     public class DataEmulatorTests

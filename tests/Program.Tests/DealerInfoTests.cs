@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The DealerInfo provider (004): the dealer of cfg\DealerInfo.xml through the platform, and a
+    /// The DealerInfo provider: the dealer of cfg\DealerInfo.xml through the platform, and a
     /// DealerInfo.xml that breaks its schema.
     /// </summary>
     public class DealerInfoTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The ePlanet provider (016) in the started program, with the VehicleSupplier stand-in and its
+    /// The ePlanet provider in the started program, with the VehicleSupplier stand-in and its
     /// two connections in stubs/data/vehiclesupplier.
     /// </summary>
     public class EPlanetTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The HddLogistics data source (013) of the started program, against the stand-ins of the HDD
+    /// The HddLogistics data source of the started program, against the stand-ins of the HDD
     /// lookup service, the WSM agent and the media server.
     /// </summary>
     public class HddLogisticsTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The Implementation Data Provider (020) as the shipped configuration lists it.
+    /// The Implementation Data Provider as the shipped configuration lists it.
     /// </summary>
     public class ImplementationDataProviderTests
     {

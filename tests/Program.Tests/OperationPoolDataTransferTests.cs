@@ -13,7 +13,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The data transfer operation pool (015), created as the workflow host does (with the host
+    /// The data transfer operation pool, created as the workflow host does (with the host
     /// objects of the example), against the data transfer stand-in and, where it reads the dealer,
     /// the DataProcurement process.
     /// </summary>

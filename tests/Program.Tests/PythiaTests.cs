@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The Pythia directory (022) and the VCI provider (006) in the program started with the
+    /// The Pythia directory and the VCI provider in the program started with the
     /// shipped configuration, with the TDS server stand-in.
     /// </summary>
     public class PythiaTests

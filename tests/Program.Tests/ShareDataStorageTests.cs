@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The WSM provider's (003) data storage on the agent stand-in's two shares, used from this
+    /// The WSM provider's data storage on the agent stand-in's two shares, used from this
     /// process through the platform.
     /// </summary>
     public class ShareDataStorageTests

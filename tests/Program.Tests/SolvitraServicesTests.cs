@@ -16,7 +16,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 011's services as the Solvitra platform gets them from SolvitraServiceFactory, on the
+    /// The Solvitra services as the Solvitra platform gets them from SolvitraServiceFactory, on the
     /// Fasttrack and Asterion library stand-ins (stubs/data/fasttrack, stubs/data/asterion).
     /// </summary>
     public class SolvitraServicesTests

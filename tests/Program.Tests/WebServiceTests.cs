@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The WebService data source (021) of the started program with its backend, against the
+    /// The WebService data source of the started program with its backend, against the
     /// stand-in of the part information web service, which the TDS stand-in lists.
     /// </summary>
     public class WebServiceTests

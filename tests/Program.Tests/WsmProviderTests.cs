@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The WSM provider (003) in the shipped configuration: dealer, system and secure-connection
+    /// The WSM provider in the shipped configuration: dealer, system and secure-connection
     /// info and OEM queries from the agent stand-in, and the program without the agent.
     /// </summary>
     public class WsmProviderTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The WSM provider's (003) vehicle accesses in the program started with the shipped
+    /// The WSM provider's vehicle accesses in the program started with the shipped
     /// configuration: the agent's IVM devices, the Virgo VCI and the vehicle access management,
     /// with the agent and Virgo stand-ins.
     /// </summary>

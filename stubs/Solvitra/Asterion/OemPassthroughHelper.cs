@@ -1,4 +1,4 @@
-// Stand-in for the Asterion implementation library, the closed logistics library that 011's
+// Stand-in for the Asterion implementation library, the closed logistics library that the Solvitra services'
 // AsterionProxyDirect loads and that is not rebuilt here. It answers from the node files under
 // stubs/data/asterion/ (one per model series: each node a set of properties).
 using System.Collections.Generic;

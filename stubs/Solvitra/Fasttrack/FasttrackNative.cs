@@ -1,5 +1,5 @@
 // Stand-in for the Fasttrack implementation library, a closed library that talks to the vehicle
-// through a tester and is not rebuilt here. 011's FasttrackProxyDirect loads it from FtmService;
+// through a tester and is not rebuilt here. The Solvitra services' FasttrackProxyDirect loads it from FtmService;
 // the Solvitra session manager stand-in runs it as the service type "Fasttrack" (bin/Fasttrack.dll).
 // It has no tester: it answers from the project files under stubs/data/fasttrack/ (one per model
 // series: ECUs with logical link, properties, DTCs and job results).

@@ -1,5 +1,5 @@
 // Stand-in for Solvitra.Common and Solvitra.Common.Diagnostics of the Solvitra services platform
-// (not rebuilt here): the constants 011 uses, the error objects and the singleton helper.
+// (not rebuilt here): the constants the Solvitra services use, the error objects and the singleton helper.
 using System;
 using System.Reflection;
 

@@ -1,5 +1,5 @@
 // Stand-in for Solvitra.Services.Interface of the Solvitra services platform (not rebuilt here):
-// the contracts between the platform and its services, with the members 011 and the host call.
+// the contracts between the platform and its services, with the members the services and the host call.
 using System;
 using System.Collections;
 using System.Collections.Generic;

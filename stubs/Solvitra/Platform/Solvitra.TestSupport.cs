@@ -1,6 +1,6 @@
 // Stand-in for Solvitra.TestSupport and Solvitra.Services.Adapter.Common.Implementation of the
 // Solvitra services platform (not rebuilt here): the mock-up plugins a factory offers for the
-// platform's tests and the adapter types they stand for. 011 only names them.
+// platform's tests and the adapter types they stand for. The Solvitra services only name them.
 namespace Solvitra.TestSupport
 {
     public interface IMockupFactoryPlugin
