@@ -368,6 +368,13 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
             }
 
             MethodInfo setterMethod = property.GetSetMethod();
+
+            // A property without a public setter cannot be filled and is skipped.
+            if(setterMethod == null)
+            {
+                return;
+            }
+
             ParameterInfo[] parameters = setterMethod.GetParameters();
 
             // Indexer setters take the index as well as the value, so they have more than one
@@ -502,7 +509,9 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
             else if(parameterType.IsValueType)
             {
                 // Empty text yields null without a parse attempt. Nullable<T> is a value type as
-                // well, so it is handled in this branch, not the generic one.
+                // well, so it is handled in this branch, not the generic one, and parsed as T.
+                parameterType = Nullable.GetUnderlyingType(parameterType) ?? parameterType;
+
                 if(!string.IsNullOrEmpty(xmlNode.InnerText))
                 {
                     // Attempts go in this order: Parse(string, IFormatProvider) with the invariant
@@ -581,8 +590,15 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
         /// <exception cref="T:System.OutOfMemoryException">There is insufficient free memory to continue execution of the program.</exception>
         private object CreateClassObject(XmlNode xmlNode, object priorValue)
         {
-            string qualifiedName = xmlNode.Attributes[@"ClassName"].Value;
-            string assemblyFile = xmlNode.Attributes[@"ClassAssembly"].Value;
+            string qualifiedName = GetAttribute(xmlNode, "ClassName");
+            string assemblyFile = GetAttribute(xmlNode, "ClassAssembly");
+
+            // Without ClassName and ClassAssembly no object can be created.
+            if(string.IsNullOrEmpty(qualifiedName) || string.IsNullOrEmpty(assemblyFile))
+            {
+                return null;
+            }
+
             object value = CreateDataObject(qualifiedName, assemblyFile, xmlNode.InnerText);
 
             // When an old value exists, its public properties and fields are copied by name onto
@@ -709,7 +725,12 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
 
                 string innerText = item.HasChildNodes ? null : item.InnerText;
                 object value = CreateDataObject(className, assemblyName, innerText);
-                FillDataItems(value, item);
+
+                // An element type that CreateDataObject cannot build gives a null element.
+                if(value != null)
+                {
+                    FillDataItems(value, item);
+                }
 
                 parameterType.InvokeMember("SetValue", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null, array, new object[] { value, i }, CultureInfo.InvariantCulture);
                 i++;
@@ -844,6 +865,11 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
 
             Type type = assembly.GetType(qualifiedName);
 
+            if(type == null)
+            {
+                return null;
+            }
+
             ConstructorInfo constructor = null;
             object[] arguments = null;
 
@@ -914,7 +940,8 @@ namespace WELTADOR.Taurus.DataProcurement.DataEmulator
                 // Only assemblies already loaded in the domain are searched; nothing is loaded
                 // from disk. The match is a case-insensitive suffix of the location and the first
                 // hit in domain order wins, so "a.dll" would also match "...\data.dll".
-                if(item.Location.EndsWith(assemblyFile, StringComparison.OrdinalIgnoreCase))
+                // Dynamic assemblies have no location and are skipped.
+                if(!item.IsDynamic && item.Location.EndsWith(assemblyFile, StringComparison.OrdinalIgnoreCase))
                 {
                     return item;
                 }

@@ -56,6 +56,18 @@ namespace Program.Tests
                 Assert.Equal("C-EMU", contract.ContractId);
                 Assert.Equal(new DateTime(2020, 2, 1), contract.StartDate);
 
+                // A class value without ClassName, a ClassName that its assembly lacks, and array
+                // items of a type without a constructor each leave their member empty, and the
+                // other members are still set.
+                foreach (string unusable in new[] {
+                    "<value name=\"Address\"><value name=\"Town1\">Esslingen</value></value>",
+                    "<value name=\"Address\" ClassName=\"WELTADOR.Taurus.DealerInfo.Interface.UnknownDO\" ClassAssembly=\"WELTADOR.Interfaces.dll\" />",
+                    "<value name=\"Contracts\" ClassName=\"WELTADOR.Taurus.DealerInfo.Interface.IContractInfo\" ClassAssembly=\"WELTADOR.Interfaces.dll\"><value /></value>" })
+                {
+                    WriteEmulation(directory, "<WELTADOR.Taurus.DealerInfo.Interface.DealerInfoDO><value name=\"DealerName\">Teilweise</value>" + unusable + "</WELTADOR.Taurus.DealerInfo.Interface.DealerInfoDO>");
+                    Assert.Equal("Teilweise", Dealer(platform).DealerName);
+                }
+
                 WriteEmulation(directory, string.Format(DealerEntry, "GetDealerInfo", "Geaendert"));
                 Assert.Equal("Geaendert", Dealer(platform).DealerName);
 
