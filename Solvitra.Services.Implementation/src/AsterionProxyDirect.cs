@@ -178,7 +178,7 @@ namespace Solvitra.Services.Implementation
                         if (key.EndsWith("_BEZ"))
                         {
                             text = propPair.Value;
-                            key = key.Substring(0, key.Length - 7);
+                            key = key.Substring(0, key.Length - 4);
                         }
                         if (key.EndsWith("-ŋɥ"))
                         {
@@ -188,15 +188,15 @@ namespace Solvitra.Services.Implementation
                         if (key.EndsWith("_NB"))
                         {
                             nbKey = propPair.Value;
-                            key = key.Substring(0, key.Length - 5);
+                            key = key.Substring(0, key.Length - 3);
                         }
                         if (key.EndsWith("_TEXTID_IFR_TECHNOLOGIE"))
                         {
                             cat = propPair.Value;
-                            key = key.Substring(0, key.Length - 13);
+                            key = key.Substring(0, key.Length - 23);
                         }
 
-                        if ((text == null && nbKey == null) || cat != null)
+                        if (text == null && nbKey == null && cat == null)
                             continue;
                         propertiesResult.Remove(propPair.Key);
                         SolvitraStringDO str;

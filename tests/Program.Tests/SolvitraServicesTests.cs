@@ -172,6 +172,11 @@ namespace Program.Tests
             asterion.UpdateContext(context, null, new List<SolvitraEcuDO2>(), complete);
             Assert.Equal("MOTOR", complete.Properties["ECU"].DefaultString);
             Assert.Equal("08", complete.Properties["HW_VERSION"].DefaultString);
+            // The text id, number and text category merge into the property they extend.
+            Assert.Equal("TXT_HW_08", complete.Properties["HW_VERSION"].TextId);
+            Assert.Equal("ELECTRONICS", complete.Properties["HW_VERSION"].TextCategory);
+            Assert.Equal("4711", complete.Properties["SUPPLIER"].DefaultString);
+            Assert.False(complete.Properties.ContainsKey("HW_VERSION_TEXTID_IFR_TECHNOLOGIE"));
 
             UpdateContextActions update = new UpdateContextActions { UpdateDtcByService = UpdateContextActionMode.Update };
             update.Properties = new Dictionary<string, SolvitraStringDO> { { "ECU", new SolvitraStringDO("MOTOR") }, { "SUPPLIER", null } };
