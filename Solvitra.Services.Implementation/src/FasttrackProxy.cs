@@ -290,6 +290,10 @@ namespace Solvitra.Services.Implementation
                 functionLogicalLinkName = param.Value as string;
                 inputParameters.Remove(param);
             }
+            else
+            {
+                functionLogicalLinkName = logicalLinkName;
+            }
 
             // prepare arguments
             Dictionary<string, object> arguments = new Dictionary<string, object>();

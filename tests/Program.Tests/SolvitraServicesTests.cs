@@ -156,6 +156,9 @@ namespace Program.Tests
             Dictionary<string, SolvitraEcuFunctionParameter> row = (Dictionary<string, SolvitraEcuFunctionParameter>)Assert.Single(results.Values.Cast<object>());
             Assert.Equal("front left", row["DOOR"].Value);
             Assert.Equal(0u, row["OPEN"].Value);
+            // A given logical link name is the one the function runs on.
+            fasttrack.PerformEcuFunction(new SolvitraEcuDO2("18"), "STATUS_DOORS", new SolvitraEcuFunctionParameters(), "Kwp2000_Direct_CC.Kwp2000_Direct_CC_60_ToCh_K2", ref results);
+            Assert.Equal("front left", ((Dictionary<string, SolvitraEcuFunctionParameter>)Assert.Single(results.Values.Cast<object>()))["DOOR"].Value);
             fasttrack.End();
 
             Assert.Throws<SolvitraServicePanic>(() => GetService(Const.FastTrackServiceType_String, "K2", null, "S999"));
