@@ -90,19 +90,25 @@ namespace Solvitra.Services.Implementation
                             {
                                 str += "          ";
                             }
+                            int serverPort = 0;
                             foreach(IVehicleAccessChannelInfo vehicleAccessChannelInfo in current.Channels)
                             {
                                 if(vehicleAccessChannelInfo.Name == "DoIP")
                                 {
-                                    port = vehicleAccessChannelInfo.Port;
+                                    serverPort = vehicleAccessChannelInfo.Port;
                                 }
+                            }
+                            // Only the preferred VM's DoIP port is used for the connection.
+                            if(current == connect)
+                            {
+                                port = serverPort;
                             }
                             string iPAddress = current.Connection.IPAddress;
                             if(iPAddress == null)
                             {
                                 iPAddress = "";
                             }
-                            str = str + "[" + num + "] " + string.Format("handle={0}", current.Handle) + " ip=" + iPAddress + " serverPort=" + port;
+                            str = str + "[" + num + "] " + string.Format("handle={0}", current.Handle) + " ip=" + iPAddress + " serverPort=" + serverPort;
                             Console.WriteLine(str);
                         }
                     }
@@ -216,7 +222,7 @@ namespace Solvitra.Services.Implementation
                                                IEnumerable<SolvitraEcuDO2> aEcusToSkip)
         {
             List<SolvitraEcuDO2> aIdentifiedEcus = new List<SolvitraEcuDO2>();
-            this.IdentifyEcuListInternal(aCurrentContext, aLogicalVehicle, aEcuToIdentify, aEcusToSkip, AddressingMode.Physical, ref aIdentifiedEcus);
+            this.IdentifyEcuListInternal(aCurrentContext, aLogicalVehicle, new SolvitraEcuDO2[] { aEcuToIdentify }, aEcusToSkip, AddressingMode.Physical, ref aIdentifiedEcus);
         }
 
 

@@ -1,6 +1,5 @@
 // Stand-in for Solvitra.DataModel of the Solvitra services platform (not rebuilt here): the data
 // objects that the services read and fill.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Solvitra.DataModel
@@ -8,10 +7,9 @@ namespace Solvitra.DataModel
     #region ECU, DTC, strings
 
     /// <summary>
-    /// An ECU: its address, base variant, states and properties. An ECU enumerates as a collection
-    /// of itself, so it may stand where a collection of ECUs is expected.
+    /// An ECU: its address, base variant, states and properties.
     /// </summary>
-    public class SolvitraEcuDO2 : IEnumerable<SolvitraEcuDO2>
+    public class SolvitraEcuDO2
     {
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
         private readonly List<string> states = new List<string>();
@@ -45,16 +43,6 @@ namespace Solvitra.DataModel
         {
             if (!states.Contains(state))
                 states.Add(state);
-        }
-
-        public IEnumerator<SolvitraEcuDO2> GetEnumerator()
-        {
-            yield return this;
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         public override string ToString()
