@@ -213,7 +213,7 @@ namespace WELTADOR.Taurus.WebServiceProvider.Implementation
                     // A search replaces all earlier entries, including ones registered through
                     // "uri". Ids from earlier calls then become unknown to GetProperties and
                     // Query.
-                    using (idDict.ReaderLock()) {
+                    using (idDict.WriterLock()) {
                         idDict.Clear();
                         foreach (var data in foundData) {
                             ids.Add(data.DirectoryServiceInformation.Uri);
