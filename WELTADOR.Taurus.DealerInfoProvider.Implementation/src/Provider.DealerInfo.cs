@@ -24,10 +24,10 @@ namespace WELTADOR.Taurus.DealerInfoProvider.Implementation
             const string methodName = "GetDealerInfo";
             LocalLogger.Enter(methodName);
 
-            ErrorCode errorCode = ErrorCode.OK;
+            ErrorCode errorCode = this.dealerInfo == null ? ErrorCode.Invalid : ErrorCode.OK;
 
-            // The same instance is returned on every call, not a copy. It is null if LoadConfig
-            // stopped at the schema check or has never run.
+            // The same instance is returned on every call, not a copy. It is null, and the result
+            // Invalid, if LoadConfig failed or has never run.
             dealerInfo = this.dealerInfo;
 
             LocalLogger.Leave(errorCode);
@@ -63,8 +63,8 @@ namespace WELTADOR.Taurus.DealerInfoProvider.Implementation
                     return ErrorCode.Invalid;
                 }
 
-                // Created only after validation succeeds. An exception further down leaves this
-                // object partly filled.
+                // Created only after validation succeeds. An XPath or IO error further down drops
+                // it again.
                 dealerInfo = new DealerInfoDO();
 
                 XmlDocument doc = new XmlDocument();
@@ -183,12 +183,14 @@ namespace WELTADOR.Taurus.DealerInfoProvider.Implementation
                 LocalLogger.Catch(ex);
                 LocalLogger.Log(LogLevel.Max, "Fehler beim Lesen der Konfigurationdatei");
                 errorCode = ErrorCode.Invalid;
+                dealerInfo = null;
             }
             catch (IOException ex)
             {
                 LocalLogger.Catch(ex);
                 LocalLogger.Log(LogLevel.Max, "Fehler beim Lesen der Konfigurationdatei");
                 errorCode = ErrorCode.Invalid;
+                dealerInfo = null;
             }
 
             LocalLogger.Leave(errorCode);

@@ -77,6 +77,11 @@ namespace Program.Tests
                 Assert.Matches(@"DealerInfoProvider: .*DealerInfo\.xml\(\d+,\d+\): .*'DealerName'", program.Output);
                 Assert.Contains("DiagnosticState: Error", program.Output);
             }
+
+            // A provider whose configuration was never loaded has no dealer to give.
+            IDealerInfo info;
+            Assert.Equal(ErrorCode.Invalid, new WELTADOR.Taurus.DealerInfoProvider.Implementation.Provider().GetDealerInfo(out info));
+            Assert.Null(info);
         }
     }
 }
