@@ -156,6 +156,9 @@ namespace Program.Tests
             Dictionary<string, SolvitraEcuFunctionParameter> row = (Dictionary<string, SolvitraEcuFunctionParameter>)Assert.Single(results.Values.Cast<object>());
             Assert.Equal("front left", row["DOOR"].Value);
             Assert.Equal(0u, row["OPEN"].Value);
+            // A given logical link name is the one the function runs on.
+            fasttrack.PerformEcuFunction(new SolvitraEcuDO2("18"), "STATUS_DOORS", new SolvitraEcuFunctionParameters(), "Kwp2000_Direct_CC.Kwp2000_Direct_CC_60_ToCh_K2", ref results);
+            Assert.Equal("front left", ((Dictionary<string, SolvitraEcuFunctionParameter>)Assert.Single(results.Values.Cast<object>()))["DOOR"].Value);
             fasttrack.End();
 
             Assert.Throws<SolvitraServicePanic>(() => GetService(Const.FastTrackServiceType_String, "K2", null, "S999"));
@@ -172,6 +175,11 @@ namespace Program.Tests
             asterion.UpdateContext(context, null, new List<SolvitraEcuDO2>(), complete);
             Assert.Equal("MOTOR", complete.Properties["ECU"].DefaultString);
             Assert.Equal("08", complete.Properties["HW_VERSION"].DefaultString);
+            // The text id, number and text category merge into the property they extend.
+            Assert.Equal("TXT_HW_08", complete.Properties["HW_VERSION"].TextId);
+            Assert.Equal("ELECTRONICS", complete.Properties["HW_VERSION"].TextCategory);
+            Assert.Equal("4711", complete.Properties["SUPPLIER"].DefaultString);
+            Assert.False(complete.Properties.ContainsKey("HW_VERSION_TEXTID_IFR_TECHNOLOGIE"));
 
             UpdateContextActions update = new UpdateContextActions { UpdateDtcByService = UpdateContextActionMode.Update };
             update.Properties = new Dictionary<string, SolvitraStringDO> { { "ECU", new SolvitraStringDO("MOTOR") }, { "SUPPLIER", null } };
